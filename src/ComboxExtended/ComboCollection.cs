@@ -1,0 +1,63 @@
+/*
+ * Forwards add, insert, remove, lookup and indexing to the ComboBox item list held in ItemsBase,
+ * and after each add, insert or remove it calls the UpdateItems handler with this collection as
+ * sender.
+ */
+using System;
+using System.Windows.Forms;
+using System.Collections;
+
+namespace ComboxExtended
+{
+	/// <summary>
+	/// Collection of ComboBox items that wraps the ComboBox's own item list
+	/// and raises UpdateItems whenever an item is added, inserted or removed.
+	/// </summary>
+	/// <typeparam name="TComboBoxItem">A ComboBox item</typeparam>
+	public class ComboCollection<TComboBoxItem> : CollectionBase
+	{
+		public EventHandler UpdateItems;
+
+		public ComboCollection() { }
+
+		public ComboBox.ObjectCollection ItemsBase { get; set; }
+		
+
+		public ComboBoxItem this[int index]
+		{
+			get { return (ComboBoxItem)ItemsBase[index]; }
+			// Replacing an item through the indexer does not call UpdateItems.
+			set { ItemsBase[index] = value; }
+		}
+
+		/// <summary>
+		/// ItemsBase and UpdateItems must both be set before the first change, since neither is
+		/// checked for null.
+		/// </summary>
+		public int Add(ComboBoxItem value)
+		{
+			var retVal = ItemsBase.Add(value);
+			UpdateItems(this, null);
+
+			return retVal;
+		}
+		public int IndexOf(ComboBoxItem value)
+		{
+			return ItemsBase.IndexOf(value);
+		}
+		public void Insert(int index, ComboBoxItem value)
+		{
+			ItemsBase.Insert(index, value);
+			UpdateItems(this, null);
+		}
+		public void Remove(ComboBoxItem value)
+		{
+			ItemsBase.Remove(value);
+			UpdateItems(this, null);
+		}
+		public bool Contains(ComboBoxItem value)
+		{
+			return ItemsBase.Contains(value);
+		}
+	}
+}
