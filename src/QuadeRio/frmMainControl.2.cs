@@ -17,6 +17,7 @@ using System.Threading;
 using System.IO;
 using System.Diagnostics;
 using System.Windows.Forms;
+using TopMostMessageBox = QuadeRio.Wizard.TopMostMessageBox;
 
 namespace QuadeRio 
 {

@@ -9,7 +9,7 @@ using Aspose.Email.Storage.Mbox;
 using Domino;
 using iTextSharp.text.pdf;
 using NReco.PdfGenerator;
-using SautinSoft.UseOffice;
+using static SautinSoft.UseOffice;
 
 namespace QuadeRio
 {

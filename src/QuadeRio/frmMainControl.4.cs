@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.IO;
+using TopMostMessageBox = QuadeRio.Wizard.TopMostMessageBox;
 
 namespace QuadeRio
 {

@@ -1,4 +1,5 @@
 using System;
+using TopMostMessageBox = QuadeRio.Wizard.TopMostMessageBox;
 
 namespace QuadeRio
 {
