@@ -610,7 +610,7 @@ namespace QuadeRio
                                     gState.FillOpacity = 0.4f;
                                     pdfData.SetGState(gState);
 
-                                    pdfData.SetColorFill(iTextSharp.text.BaseColor.BLUE);
+                                    pdfData.SetColorFill(iTextSharp.text.BaseColor.Blue);
                                     pdfData.BeginText();
                                     pdfData.ShowTextAligned(PdfContentByte.ALIGN_CENTER,
                                         "Trial version",
