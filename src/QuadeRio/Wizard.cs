@@ -215,6 +215,7 @@ namespace QuadeRio
             }
             else
             {
+                GetMyDesktop();
                 int ImageIndex;
                 foreach (string drive in Environment.GetLogicalDrives())
                 {
@@ -626,8 +627,12 @@ namespace QuadeRio
             // 
             this.imageList2.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringLookup.Get(10083))));
             this.imageList2.TransparentColor = System.Drawing.Color.Transparent;
+            // The images come from the resources; without them there are no keys to name.
+            if (this.imageList2.Images.Count >= 2)
+            {
             this.imageList2.Images.SetKeyName(0, StringLookup.Get(10138));
             this.imageList2.Images.SetKeyName(1, StringLookup.Get(10138));
+            }
             // 
             // imageList1
             // 
@@ -882,6 +887,9 @@ namespace QuadeRio
             // 
             this.imageListTree.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringLookup.Get(11410))));
             this.imageListTree.TransparentColor = System.Drawing.Color.Transparent;
+            // The images come from the resources; without them there are no keys to name.
+            if (this.imageListTree.Images.Count >= 23)
+            {
             this.imageListTree.Images.SetKeyName(0, StringLookup.Get(11461));
             this.imageListTree.Images.SetKeyName(1, StringLookup.Get(10138));
             this.imageListTree.Images.SetKeyName(2, StringLookup.Get(11486));
@@ -905,6 +913,7 @@ namespace QuadeRio
             this.imageListTree.Images.SetKeyName(20, StringLookup.Get(11886));
             this.imageListTree.Images.SetKeyName(21, "");
             this.imageListTree.Images.SetKeyName(22, "");
+            }
             // 
             // splitContainer2
             // 
@@ -989,8 +998,12 @@ namespace QuadeRio
             // 
             this.imageListMessages.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(StringLookup.Get(12007))));
             this.imageListMessages.TransparentColor = System.Drawing.Color.Transparent;
+            // The images come from the resources; without them there are no keys to name.
+            if (this.imageListMessages.Images.Count >= 2)
+            {
             this.imageListMessages.Images.SetKeyName(0, StringLookup.Get(10138));
             this.imageListMessages.Images.SetKeyName(1, StringLookup.Get(12058));
+            }
             // 
             // tabControl1
             // 
