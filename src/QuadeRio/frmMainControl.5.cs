@@ -519,8 +519,8 @@ namespace QuadeRio
     private void ConfirmPause(object sender, EventArgs e)
     {
       // Does the same suspend, ask and resume sequence as the Cancel branch of ToggleExport, and
-      // does nothing when the caption is not "Cancel".
-      if (this.browseButton.Text == "Cancel")
+      // does nothing when the caption is not "&Cancel", the caption OnStartButtonClick sets.
+      if (this.browseButton.Text == "&Cancel")
       {
         if (exportThread != null)
           exportThread.Suspend();

@@ -299,12 +299,10 @@ namespace QuadeRio
                                 }
                                 String stTimestamp = DateTime.Now.ToString("MMdd");
                                 // The middle part of the name comes from Bootstrap.StringLookup
-                                // with a fixed index, followed by a month-and-day suffix. A file
-                                // is created at that path first, and the same path with a trailing
-                                // separator is then passed to CreateDirectory and becomes the
-                                // worker's target.
+                                // with a fixed index, followed by a month-and-day suffix. That
+                                // path with a trailing separator is passed to CreateDirectory and
+                                // becomes the worker's target.
                                 mboxFilePath = exportFileName + "\\" + Bootstrap.StringLookup.c7784b5f713f648817c9d379b17c56a22(7911) + stTimestamp;
-                                FileStream F = File.Create(mboxFilePath);
                                 mboxFilePath = exportFileName + "\\" + Bootstrap.StringLookup.c7784b5f713f648817c9d379b17c56a22(7911) + stTimestamp + "\\";
                                 DirectoryInfo di = Directory.CreateDirectory(mboxFilePath);
                                 outputPathTextBox.Text = mboxFilePath;
