@@ -1,0 +1,191 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using NUnit.Framework;
+
+namespace QuadeRio.Tests
+{
+    [TestFixture, Apartment(ApartmentState.STA)]
+    public class ConversionTests
+    {
+        private string source;
+        private string output;
+
+        [SetUp]
+        public void Files()
+        {
+            Dialogs.Start();
+            source = Mail.NewFolder();
+            output = Path.Combine(Mail.NewFolder(), "out");
+            Mail.Mbox(source, "one", "Budget plan", "Bob <bob@example.com>", "numbers inside", "notes.txt");
+            Mail.Mbox(source, "two", "Lunch", "Carol <carol@example.com>", "at noon");
+        }
+
+        /// <summary>Opens the conversion window over the two files and picks the target.</summary>
+        private frmMainControl Open(int target, bool windowsPaths = false)
+        {
+            frmMainControl form = new frmMainControl();
+            form.blProfessionalEd = true;
+            form.blEnterpriseEd = true;
+            string dir = windowsPaths ? Path.GetDirectoryName(source) + "\\" + Path.GetFileName(source) : source;
+            form.strSourceDirectory = dir;
+            foreach (string file in Directory.GetFiles(source, "*.mbox").OrderBy(f => f))
+                form.srcMboxFiles.Add(windowsPaths ? dir + "\\" + Path.GetFileName(file) : file);
+            form.Show();
+            ComboBox box = (ComboBox)Dialogs.Field(form, "folderComboBox");
+            box.SelectedIndex = target == 1 ? 2 : 1;
+            box.SelectedIndex = target;
+            return form;
+        }
+
+        /// <summary>Clicks Start and waits for the worker and its closing messages.</summary>
+        private static void Run(frmMainControl form, string path)
+        {
+            if (path != null)
+                ((TextBox)Dialogs.Field(form, "outputPathTextBox")).Text = path;
+            ((Button)Dialogs.Field(form, "browseButton")).PerformClick();
+            Assert.IsTrue(Dialogs.Until(() => { Thread t = (Thread)Dialogs.Field(form, "exportThread"); return t != null && !t.IsAlive; }, 60), string.Join(" | ", Dialogs.Shown));
+            form.Close();
+        }
+
+        private string Written(string pattern, string dir = null)
+        {
+            return string.Join("\n", Directory.GetFiles(dir ?? output, pattern, SearchOption.AllDirectories).OrderBy(f => f).Select(File.ReadAllText));
+        }
+
+        [Test]
+        public void EmlTargetWritesEachMessageNamedByThePattern()
+        {
+            frmMainControl form = Open(2);
+            ((ComboBox)Dialogs.Field(form, "exportTypeComboBox")).SelectedIndex = 1;
+            Run(form, output);
+            string eml = File.ReadAllText(Path.Combine(output, "Budget plan_2.3.2020.eml"));
+            StringAssert.Contains("Subject: Budget plan", eml);
+            StringAssert.Contains("notes.txt", eml);
+            StringAssert.Contains("Subject: Lunch", File.ReadAllText(Path.Combine(output, "Lunch_2.3.2020.eml")));
+        }
+
+        [Test]
+        public void MsgTargetWritesMessagesThatLoadBack()
+        {
+            Run(Open(1), output);
+            string[] subjects = Directory.GetFiles(output, "*.msg").Select(f => Aspose.Email.MailMessage.Load(f).Subject).OrderBy(s => s).ToArray();
+            CollectionAssert.AreEqual(new[] { "Budget plan", "Lunch" }, subjects);
+        }
+
+        [Test]
+        public void PdfTargetWritesAPdfForEachMessage()
+        {
+            Run(Open(4), output);
+            string[] pdfs = Directory.GetFiles(output, "*.pdf").Where(f => new FileInfo(f).Length > 0).ToArray();
+            Assert.GreaterOrEqual(pdfs.Length, 2);
+            Assert.IsTrue(pdfs.All(f => File.ReadAllText(f).StartsWith("%PDF")));
+        }
+
+        [Test]
+        public void FoldersTargetWritesTheMessagesToAnMbox()
+        {
+            Run(Open(5), output);
+            StringAssert.Contains("Subject: Budget plan", Written("*.mbox"));
+        }
+
+        [Test]
+        public void MhtAndHtmlTargetsWriteTheMessageBodies()
+        {
+            Run(Open(6), output);
+            StringAssert.Contains("numbers inside", Written("*.html"));
+            Run(Open(7), output + "2");
+            StringAssert.Contains("Subject: Lunch", Written("*.mht", output + "2"));
+        }
+
+        [Test]
+        public void TxtTargetWritesTheTextAndSavesAttachments()
+        {
+            Run(Open(8), output);
+            StringAssert.Contains("Subject: Budget plan", Written("*.txt"));
+            Assert.AreEqual("attached text", File.ReadAllText(Path.Combine(output, "Attachments", "notes.txt")));
+        }
+
+        [Test]
+        public void DocAndWordTargetsWriteDocuments()
+        {
+            Run(Open(9), output);
+            StringAssert.Contains("Budget plan", Written("*.doc"));
+            Run(Open(10), output + "2");
+            Assert.AreEqual(2, Directory.GetFiles(output + "2", "*.docx").Count(f => File.ReadAllText(f).StartsWith("PK")));
+        }
+
+        [Test]
+        public void ExchangeTargetUploadsToTheMailboxAndRefusesABlankUser()
+        {
+            string mailbox = Mail.NewFolder();
+            Environment.SetEnvironmentVariable("EWS_MAILBOX_DIR", mailbox);
+            frmMainControl form = Open(11);
+            ((TextBox)Dialogs.Field(form, "exchangeUserTextBox")).Text = "ann";
+            ((TextBox)Dialogs.Field(form, "exchangePasswordTextBox")).Text = "secret";
+            Run(form, null);
+            string uploaded = Written("*.eml", Path.Combine(mailbox, "ann"));
+            StringAssert.Contains("Subject: Budget plan", uploaded);
+            StringAssert.Contains("Subject: Lunch", uploaded);
+
+            form = Open(11);
+            ((Button)Dialogs.Field(form, "browseButton")).PerformClick();
+            Assert.IsTrue(Dialogs.Until(() => Dialogs.Shown.Any(s => s.StartsWith("Please Select Proper Office 365 Account Details"))));
+            form.Close();
+        }
+
+        [Test]
+        public void NotesTargetKeepsTheMessagesInTheDatabase()
+        {
+            Run(Open(12), output + ".nsf");
+            string database = File.ReadAllText(output + ".nsf");
+            StringAssert.Contains("Budget plan", database);
+            StringAssert.Contains("Lunch", database);
+        }
+
+        [Test]
+        public void ArchiveTargetWritesTheOutputFolderButTheArchiveStaysLocked()
+        {
+            Run(Open(13), output);
+            StringAssert.Contains("Subject: Lunch", Written("*.eml", Path.Combine(output, "_output")));
+            Assert.IsEmpty(Directory.GetFiles(output, "*_readme.txt"));
+        }
+
+        [Test]
+        public void SignatureTargetWritesIntoTheUserSubfolderOrWarns()
+        {
+            string config = Mail.NewFolder();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            Open(14).Close();
+            Assert.Contains("MS Outlook email signature folder not exits", Dialogs.Shown);
+            string signatures = Path.Combine(config, "Microsoft", "Signatures");
+            Directory.CreateDirectory(signatures);
+            Open(14).Close();
+            Assert.Contains("user sub folder not found for ms outlook signature", Dialogs.Shown);
+            Directory.CreateDirectory(Path.Combine(signatures, "ann_Files"));
+            Run(Open(14, true), null);
+            StringAssert.Contains("Subject: Budget plan", Written("*", Path.Combine(signatures, "ann_Files")));
+        }
+
+        [Test]
+        public void PstTargetKeepsEveryMessageInTheStore()
+        {
+            Run(Open(0), output + ".pst");
+            string store = File.ReadAllText(output + ".pst");
+            StringAssert.Contains("Subject: Budget plan", store);
+            StringAssert.Contains("Subject: Lunch", store);
+        }
+
+        [Test]
+        public void StartWithNoFilesWarns()
+        {
+            frmMainControl form = new frmMainControl();
+            form.Show();
+            ((Button)Dialogs.Field(form, "browseButton")).PerformClick();
+            Assert.IsTrue(Dialogs.Until(() => Dialogs.Shown.Contains("No Mail Box Present at selected folder"), 10));
+            form.Close();
+        }
+    }
+}
