@@ -199,8 +199,12 @@ namespace QuadeRio {
             // 
             this._Images.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject ("_Images.ImageStream")));
             this._Images.TransparentColor = System.Drawing.Color.Transparent;
+            // The images come from the resources; without them there are no keys to name.
+            if (this._Images.Images.Count >= 2)
+            {
             this._Images.Images.SetKeyName (0, "attach.png");
             this._Images.Images.SetKeyName (1, "unattach.png");
+            }
             // 
             // _ListView
             // 
@@ -285,6 +289,8 @@ namespace QuadeRio {
             this._Save.TabIndex = 30;
             this._Save.Text = "Export";
             this._Save.UseVisualStyleBackColor = false;
+            this._Save.MouseEnter += new System.EventHandler (this._Save_MouseEnter);
+            this._Save.MouseLeave += new System.EventHandler (this._Save_MouseLeave);
             // Clicking the button captioned Export runs _Search_Click, which starts a search.
             this._Save.Click += new System.EventHandler (this._Search_Click);
             // 
@@ -303,6 +309,8 @@ namespace QuadeRio {
             this._Show.TabIndex = 29;
             this._Show.Text = "Show File";
             this._Show.UseVisualStyleBackColor = false;
+            this._Show.MouseEnter += new System.EventHandler (this._Show_MouseEnter);
+            this._Show.MouseLeave += new System.EventHandler (this._Show_MouseLeave);
             this._Show.Click += new System.EventHandler (this._ShowFile_Click);
             // 
             // _Search
@@ -317,6 +325,8 @@ namespace QuadeRio {
             this._Search.TabIndex = 28;
             this._Search.Text = "Search";
             this._Search.UseVisualStyleBackColor = false;
+            this._Search.MouseEnter += new System.EventHandler (this._Search_MouseEnter);
+            this._Search.MouseLeave += new System.EventHandler (this._Search_MouseLeave);
             // Clicking the button captioned Search runs _Save_Click, which resets the form and
             // aborts any running search.
             this._Search.Click += new System.EventHandler (this._Save_Click);
