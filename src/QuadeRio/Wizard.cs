@@ -759,21 +759,25 @@ namespace QuadeRio
             // 
             this.messagesMenuItem1.Name = StringLookup.Get(10793);
             this.messagesMenuItem1.Size = new System.Drawing.Size(67, 22);
+            this.messagesMenuItem1.Click += new System.EventHandler(this.ChecKAll);
             // 
             // messagesMenuItem2
             // 
             this.messagesMenuItem2.Name = StringLookup.Get(10818);
             this.messagesMenuItem2.Size = new System.Drawing.Size(67, 22);
+            this.messagesMenuItem2.Click += new System.EventHandler(this.ToolMessages_UncheckAll_Click_1);
             // 
             // messagesMenuItem3
             // 
             this.messagesMenuItem3.Name = StringLookup.Get(10843);
             this.messagesMenuItem3.Size = new System.Drawing.Size(67, 22);
+            this.messagesMenuItem3.Click += new System.EventHandler(this.ToolMessages_UncheckAllAttachments_Click_1);
             // 
             // messagesMenuItem4
             // 
             this.messagesMenuItem4.Name = StringLookup.Get(10870);
             this.messagesMenuItem4.Size = new System.Drawing.Size(67, 22);
+            this.messagesMenuItem4.Click += new System.EventHandler(this.SearchMails_ContextClick);
             // 
             // contextMenuAttachments
             // 
