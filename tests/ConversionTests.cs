@@ -179,6 +179,68 @@ namespace QuadeRio.Tests
         }
 
         [Test]
+        public void BrowsingPicksTheStoreFileOrMakesATimestampedOutputFolder()
+        {
+            frmMainControl form = Open(0);
+            Dialogs.Pick(output + ".pst");
+            ((Button)Dialogs.Field(form, "browseButton2")).PerformClick();
+            Run(form, null);
+            StringAssert.Contains("Subject: Lunch", File.ReadAllText(output + ".pst"));
+
+            Directory.CreateDirectory(output);
+            form = Open(2);
+            Dialogs.Pick(output);
+            ((Button)Dialogs.Field(form, "browseButton2")).PerformClick();
+            Run(form, null);
+            string folder = Directory.GetDirectories(output).Single();
+            StringAssert.StartsWith("output_", Path.GetFileName(folder));
+            StringAssert.Contains("Subject: Budget plan", Written("*.eml", folder));
+        }
+
+        [Test]
+        public void CancellingARunStopsItBeforeTheRemainingFiles()
+        {
+            for (int i = 0; i < 40; i++)
+                Mail.Mbox(source, "more" + i, "More", "Dan <dan@example.com>", "text");
+            frmMainControl form = Open(2);
+            ((TextBox)Dialogs.Field(form, "outputPathTextBox")).Text = output;
+            Button start = (Button)Dialogs.Field(form, "browseButton");
+            start.PerformClick();
+            Assert.AreEqual("&Cancel", start.Text);
+            start.PerformClick();
+            Assert.Contains("Do you wish to cancel the Migration process?", Dialogs.Shown);
+            Assert.IsTrue(Dialogs.Until(() => !((Thread)Dialogs.Field(form, "exportThread")).IsAlive, 60));
+            form.Close();
+            Assert.Less(Directory.GetFiles(output, "*.eml").Length, 42);
+        }
+
+        [Test]
+        public void ClosingAsksAndStaysOpenUnlessConfirmed()
+        {
+            frmMainControl form = Open(1);
+            Dialogs.Answer = DialogResult.No;
+            form.Close();
+            Assert.IsTrue(form.Visible);
+            Assert.Contains("Are you sure you want to exit?", Dialogs.Shown);
+            Dialogs.Answer = DialogResult.Yes;
+            form.Close();
+            Assert.IsFalse(form.Visible);
+        }
+
+        [Test]
+        public void EachEditionKeepsItsPartOfTheTargetList()
+        {
+            foreach (int[] edition in new[] { new[] { 0, 0, 4 }, new[] { 1, 0, 11 }, new[] { 1, 1, 15 } })
+            {
+                frmMainControl form = new frmMainControl { blProfessionalEd = edition[0] == 1, blEnterpriseEd = edition[1] == 1, blDemo = true };
+                form.Show();
+                Assert.AreEqual(edition[2], ((ComboBox)Dialogs.Field(form, "folderComboBox")).Items.Count);
+                Assert.IsFalse(((Button)Dialogs.Field(form, "stopButton")).Visible);
+                form.Close();
+            }
+        }
+
+        [Test]
         public void StartWithNoFilesWarns()
         {
             frmMainControl form = new frmMainControl();

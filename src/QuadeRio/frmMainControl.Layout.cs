@@ -175,6 +175,7 @@ namespace QuadeRio
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Convert";
             this.Load += new System.EventHandler(this.OnFormLoad);
+            this.FormClosing += new FormClosingEventHandler(this.ConfirmClose);
         }
 
         private string getDemoInfo()
