@@ -241,6 +241,16 @@ namespace QuadeRio.Tests
         }
 
         [Test]
+        public void DemoModeShowsTheTrialNoticeAfterTheSummary()
+        {
+            frmMainControl form = Open(5);
+            form.blDemo = true;
+            Run(form, output);
+            int summary = Dialogs.Shown.FindIndex(s => s.StartsWith("Conversion Completed"));
+            Assert.AreEqual("*****Demo Version...Only 10 MBOX files converted from 1 Mailbox", Dialogs.Shown[summary + 1]);
+        }
+
+        [Test]
         public void StartWithNoFilesWarns()
         {
             frmMainControl form = new frmMainControl();
