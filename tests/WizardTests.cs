@@ -212,6 +212,25 @@ namespace QuadeRio.Tests
         }
 
         [Test]
+        public void TheNumberColumnSortsAsNumbers()
+        {
+            for (int i = 0; i < 10; i++)
+                Mail.Mbox(folder, "more" + i, "More", "Dan <dan@example.com>", "text");
+            Select();
+            Dialogs.Call(wizard, "lvMessages_ColumnClick", list, new ColumnClickEventArgs(1));
+            CollectionAssert.AreEqual(Enumerable.Range(1, 12).Reverse().Select(n => n.ToString()), list.Items.Cast<ListViewItem>().Select(item => item.SubItems[1].Text));
+        }
+
+        [Test]
+        public void ExitAnsweredYesClosesTheWindowAfterOneQuestion()
+        {
+            Assume.That(System.Diagnostics.Process.GetProcesses().All(p => !p.ProcessName.ToLower().Contains("replace")));
+            Control<ToolStripMenuItem>("exitToolStripMenuItem").PerformClick();
+            Assert.IsFalse(wizard.Visible);
+            StringAssert.StartsWith("Do you wish to terminate", Dialogs.Shown.Single());
+        }
+
+        [Test]
         public void AboutOpensItsDialog()
         {
             string opened = null;

@@ -5,7 +5,8 @@ using System.Windows.Forms;
 namespace QuadeRio
 {
     /// <summary>
-    /// Orders ListView rows by the text of one column, ascending or descending.
+    /// Orders ListView rows by one column, ascending or descending: as numbers where both cells
+    /// hold whole numbers, as text otherwise.
     /// </summary>
     public class ItemComparer : IComparer
     {
@@ -20,7 +21,11 @@ namespace QuadeRio
 
         public int Compare(object x, object y)
         {
-            int result = string.Compare(CellText((ListViewItem)x), CellText((ListViewItem)y), StringComparison.CurrentCultureIgnoreCase);
+            string first = CellText((ListViewItem)x), second = CellText((ListViewItem)y);
+            long firstNumber, secondNumber;
+            int result = long.TryParse(first, out firstNumber) && long.TryParse(second, out secondNumber)
+                ? firstNumber.CompareTo(secondNumber)
+                : string.Compare(first, second, StringComparison.CurrentCultureIgnoreCase);
             return Order == SortOrder.Descending ? -result : result;
         }
 

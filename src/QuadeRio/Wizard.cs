@@ -342,6 +342,8 @@ namespace QuadeRio
                     }
 
                 }
+                this.FormClosing -= new System.Windows.Forms.FormClosingEventHandler(this.Wizard_FormClosing);
+                Close();
             }
         }
 
