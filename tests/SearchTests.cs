@@ -89,6 +89,17 @@ namespace QuadeRio.Tests
         }
 
         [Test]
+        public void ClosingBeforeTheReportIsAnsweredEndsTheSearch()
+        {
+            Dialogs.Answer = DialogResult.None;
+            Control<Button>("_Save").PerformClick();
+            Assert.IsTrue(Dialogs.Until(() => Dialogs.Shown.Contains("2 matching message(s) found")));
+            search.Close();
+            Dialogs.Answer = DialogResult.OK;
+            Assert.IsTrue(Dialogs.Until(() => !Control<Thread>("_thread").IsAlive));
+        }
+
+        [Test]
         public void ResetReturnsToTheFirstModeWithNoKeywordsOrResults()
         {
             Run(2, "lunch");

@@ -43,6 +43,7 @@ namespace QuadeRio {
 
         private void _Close (object sender, EventArgs e)
         {
+            if (_thread != null) _thread.Abort ();
             DialogResult = DialogResult.Cancel;
         }
 
@@ -416,6 +417,7 @@ namespace QuadeRio {
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "QuadeRio";
             this.Load += new System.EventHandler (this.SearchMails_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler (this._Close);
             ((System.ComponentModel.ISupportInitialize)(this._Icon)).EndInit ();
             this.ResumeLayout (false);
             this.PerformLayout ();
