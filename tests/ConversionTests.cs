@@ -50,6 +50,80 @@ namespace QuadeRio.Tests
             form.Close();
         }
 
+        /// <summary>
+        /// Opens the source folder in the main window, checks it and clicks the given Convert item;
+        /// the conversion window that opens goes to the handler, which must close it.
+        /// </summary>
+        private void ThroughWizard(string item, Action<frmMainControl> handle)
+        {
+            Wizard wizard = new Wizard();
+            wizard.Show();
+            TreeView tree = (TreeView)Dialogs.Field(wizard, "treeView1");
+            Dialogs.Pick(source);
+            ((ToolStripButton)Dialogs.Field(wizard, "btnOpen")).PerformClick();
+            Assert.IsTrue(Dialogs.Until(() => tree.Nodes.Count > 0 && tree.Nodes[0].Nodes.Count > 0));
+            tree.Nodes[0].Nodes[0].Checked = true;
+            Exception failure = null;
+            Dialogs.Modal = form =>
+            {
+                try { handle((frmMainControl)form); }
+                catch (Exception e) { failure = e; form.Close(); }
+            };
+            ((ToolStripItem)Dialogs.Field(wizard, item)).PerformClick();
+            Dialogs.Modal = null;
+            wizard.Close();
+            wizard.Dispose();
+            if (failure != null)
+                throw failure;
+        }
+
+        [Test]
+        public void MainWindowPathsNameFilesBySourceAndRecreateSubfolders()
+        {
+            Mail.Mbox(Directory.CreateDirectory(Path.Combine(source, "sub")).FullName, "three", "Deep", "Dan <dan@example.com>", "below");
+            ThroughWizard("btnConvert", form =>
+            {
+                ((ComboBox)Dialogs.Field(form, "folderComboBox")).SelectedIndex = 1;
+                Run(form, output);
+            });
+            string top = Path.Combine(output, Path.GetFileName(source));
+            Assert.AreEqual("Budget plan", Aspose.Email.MailMessage.Load(Path.Combine(top, "one.msg")).Subject);
+            Assert.AreEqual("Deep", Aspose.Email.MailMessage.Load(Path.Combine(top, "sub", "three.msg")).Subject);
+        }
+
+        [Test]
+        public void FileMenuConvertOffersEveryTargetOfTheEdition()
+        {
+            int targets = -1;
+            ThroughWizard("convertToolStripMenuItem", form =>
+            {
+                targets = ((ComboBox)Dialogs.Field(form, "folderComboBox")).Items.Count;
+                form.Close();
+            });
+            Assert.AreEqual(15, targets);
+        }
+
+        [Test]
+        public void StartWithTheDefaultsWritesThePstOnTheDesktop()
+        {
+            string desktop = Mail.NewFolder();
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
+            ThroughWizard("btnConvert", form => Run(form, null));
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", null);
+            StringAssert.Contains("Subject: Lunch", File.ReadAllText(Directory.GetFiles(desktop, "MBOX_*.pst").Single()));
+        }
+
+        [Test]
+        public void DemoRunConvertsAtMost25FilesOfTheFolderAndTheNoticeSaysSo()
+        {
+            for (int i = 0; i < 25; i++)
+                Mail.Mbox(source, "more" + i, "More", "Dan <dan@example.com>", "text");
+            ThroughWizard("btnConvert", form => Run(form, output + ".pst"));
+            Assert.AreEqual(25, System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(output + ".pst"), "Subject: ").Count);
+            int summary = Dialogs.Shown.FindIndex(s => s.StartsWith("Completed file export"));
+            Assert.AreEqual("*****Demo Version...Only 25 MBOX files converted from each checked folder", Dialogs.Shown[summary + 1]);
+        }
+
         private string Written(string pattern, string dir = null)
         {
             return string.Join("\n", Directory.GetFiles(dir ?? output, pattern, SearchOption.AllDirectories).OrderBy(f => f).Select(File.ReadAllText));
@@ -215,16 +289,19 @@ namespace QuadeRio.Tests
         }
 
         [Test]
-        public void ClosingAsksAndStaysOpenUnlessConfirmed()
+        public void ClosingAsksOnceAndStaysOpenUnlessConfirmed()
         {
-            frmMainControl form = Open(1);
-            Dialogs.Answer = DialogResult.No;
-            form.Close();
-            Assert.IsTrue(form.Visible);
-            Assert.Contains("Are you sure you want to exit?", Dialogs.Shown);
-            Dialogs.Answer = DialogResult.Yes;
-            form.Close();
-            Assert.IsFalse(form.Visible);
+            bool stayed = false;
+            ThroughWizard("btnConvert", form =>
+            {
+                Dialogs.Answer = DialogResult.No;
+                form.Close();
+                stayed = form.Visible;
+                Dialogs.Answer = DialogResult.Yes;
+                form.Close();
+            });
+            Assert.IsTrue(stayed);
+            Assert.AreEqual(2, Dialogs.Shown.Count(s => s == "Are you sure you want to exit?"));
         }
 
         [Test]

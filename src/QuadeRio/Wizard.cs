@@ -571,7 +571,7 @@ namespace QuadeRio
             this.convertToolStripMenuItem.ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.E;
             this.convertToolStripMenuItem.Size = new System.Drawing.Size(202, 22);
             this.convertToolStripMenuItem.Text = StringLookup.Get(3673);
-            this.convertToolStripMenuItem.Click += new System.EventHandler(this.ToolMessages_Execute_Click);
+            this.convertToolStripMenuItem.Click += new System.EventHandler(this.ToolMessages_Convert_Click);
             // 
             // searchToolStripMenuItem
             // 
@@ -2042,8 +2042,10 @@ namespace QuadeRio
 
                 frmMainControl converter = new frmMainControl();
 
+                // The conversion code finds folders and names by backslashes; other platforms'
+                // separators are handed over as backslashes (MONO_IOMAP maps them back).
                 if (blFileSystem)
-                    converter.strSourceDirectory = strFolderDir;
+                    converter.strSourceDirectory = strFolderDir.Replace(Path.DirectorySeparatorChar, '\\');
                 else
                     converter.strSourceDirectory = "";
 
@@ -2057,7 +2059,7 @@ namespace QuadeRio
                 int index = 0;
                 while (index < selectedFiles.Count)
                 {
-                    int added = converter.srcMboxFiles.Add(selectedFiles[index].ToString());
+                    int added = converter.srcMboxFiles.Add(selectedFiles[index].ToString().Replace(Path.DirectorySeparatorChar, '\\'));
                     index++;
                 }
 

@@ -175,12 +175,11 @@ namespace QuadeRio
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Convert";
             this.Load += new System.EventHandler(this.OnFormLoad);
-            this.FormClosing += new FormClosingEventHandler(this.ConfirmClose);
         }
 
         private string getDemoInfo()
         {
-            return "*****Demo Version...Only 10 MBOX files converted from 1 Mailbox";
+            return "*****Demo Version...Only 25 MBOX files converted from each checked folder";
         }
     }
 }

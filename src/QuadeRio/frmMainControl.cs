@@ -260,6 +260,8 @@ namespace QuadeRio
 			// ResetExportForm reads blDemo, blProfessionalEd and blEnterpriseEd, so the caller
 			// must set these public flags before the form loads.
 			bool result = ResetExportForm();
+			// The preselected target sets up its defaults as choosing it does.
+			OnModeSelectionChanged(folderComboBox, EventArgs.Empty);
 			ApplyLicense();
 		}
 
