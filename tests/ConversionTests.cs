@@ -291,7 +291,7 @@ namespace QuadeRio.Tests
         [Test]
         public void ClosingAsksOnceAndStaysOpenUnlessConfirmed()
         {
-            bool stayed = false;
+            bool stayed = false, closed = false;
             ThroughWizard("btnConvert", form =>
             {
                 Dialogs.Answer = DialogResult.No;
@@ -299,8 +299,10 @@ namespace QuadeRio.Tests
                 stayed = form.Visible;
                 Dialogs.Answer = DialogResult.Yes;
                 form.Close();
+                closed = !form.Visible;
             });
             Assert.IsTrue(stayed);
+            Assert.IsTrue(closed);
             Assert.AreEqual(2, Dialogs.Shown.Count(s => s == "Are you sure you want to exit?"));
         }
 
