@@ -16,6 +16,13 @@ namespace Aspose.Email.Mapi
         MSGFLAG_HASATTACH = 0x10
     }
 
+    public enum MapiImportance
+    {
+        Low,
+        Normal,
+        High
+    }
+
     public class MapiConversionOptions
     {
         public static MapiConversionOptions UnicodeFormat { get { return new MapiConversionOptions(); } }
@@ -91,6 +98,11 @@ namespace Aspose.Email.Mapi
         public string SenderName
         {
             get { MailboxAddress sender = Mime.From.Mailboxes.FirstOrDefault(); return sender == null ? string.Empty : (sender.Name ?? sender.Address); }
+        }
+
+        public MapiImportance Importance
+        {
+            get { return (MapiImportance)(int)Mime.Importance; }
         }
 
         public MapiMessageFlags Flags

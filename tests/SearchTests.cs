@@ -45,43 +45,51 @@ namespace QuadeRio.Tests
             Control<TextBox>("_KeyWords").Text = keywords;
             if (date != null)
                 Control<DateTimePicker>("_Picker").Value = date.Value;
-            Control<Button>("_Save").PerformClick();
+            Control<Button>("_Search").PerformClick();
             Assert.IsTrue(Dialogs.Until(() => !Control<Thread>("_thread").IsAlive));
             return Control<ListView>("_ListView").Items.Cast<ListViewItem>().Select(item => item.SubItems[4].Text).ToArray();
         }
 
         [Test]
-        public void KeywordModesMatchRecipientsSenderAndSubject()
+        public void KeywordModesMatchSenderRecipientsAndSubjectUnderTheirColumns()
         {
-            CollectionAssert.AreEqual(new[] { "Budget plan" }, Run(0, "BOB"));
+            CollectionAssert.AreEqual(new[] { "Budget plan" }, Run(1, "BOB"));
             CollectionAssert.AreEqual(new[] { "1 matching message(s) found" }, Dialogs.Shown);
-            Assert.AreEqual(2, Run(1, "alice").Length);
+            ListViewItem row = Control<ListView>("_ListView").Items[0];
+            CollectionAssert.AreEqual(new[] { "Alice", "Bob" }, new[] { row.SubItems[1].Text, row.SubItems[2].Text });
+            StringAssert.Contains("2020", row.SubItems[3].Text);
+            Assert.AreEqual(2, Run(0, "alice").Length);
+            CollectionAssert.IsEmpty(Run(0, "bob"));
             CollectionAssert.AreEqual(new[] { "Lunch" }, Run(2, "lunch"));
-            CollectionAssert.IsEmpty(Run(0, "nobody"));
+            CollectionAssert.IsEmpty(Run(1, "nobody"));
             CollectionAssert.AreEqual(new[] { "No match " }, Dialogs.Shown);
         }
 
         [Test]
         public void DateModesKeepMessagesStrictlyAfterOrBeforeThePickedDate()
         {
-            Assert.AreEqual(2, Run(3, date: new DateTime(2020, 3, 1)).Length);
+            Assert.AreEqual(2, Run(5, date: new DateTime(2020, 3, 1)).Length);
             CollectionAssert.IsEmpty(Run(4, date: new DateTime(2020, 3, 1)));
             Assert.AreEqual(2, Run(4, date: new DateTime(2020, 3, 3)).Length);
             CollectionAssert.IsEmpty(Run(5, date: new DateTime(2020, 3, 3)));
         }
 
         [Test]
-        public void AttachmentModeTakesNoInputAndListsMessagesWithAttachments()
+        public void AttachmentAndUrgentModesTakeNoInputAndListTheirMessages()
         {
-            CollectionAssert.AreEqual(new[] { "Budget plan" }, Run(6));
+            CollectionAssert.AreEqual(new[] { "Budget plan" }, Run(3));
             Assert.IsFalse(Control<TextBox>("_KeyWords").Visible);
             Assert.IsFalse(Control<DateTimePicker>("_Picker").Visible);
+            string urgent = Mail.Mbox(Path.GetTempPath(), "urgent-" + Guid.NewGuid().ToString("N"), "Fire", "Bob <bob@example.com>", "now");
+            File.WriteAllText(urgent, File.ReadAllText(urgent).Replace("MIME-Version", "Importance: high\nMIME-Version"));
+            ((List<string>)Dialogs.Field(search, "_Messages")).Add(urgent);
+            CollectionAssert.AreEqual(new[] { "Fire" }, Run(6));
         }
 
         [Test]
         public void ShowFileStopsTheRunningSearchAndReportsWhatWasFound()
         {
-            Control<Button>("_Save").PerformClick();
+            Control<Button>("_Search").PerformClick();
             Control<Button>("_Show").PerformClick();
             Assert.IsTrue(Dialogs.Until(() => !Control<Thread>("_thread").IsAlive));
             CollectionAssert.AreEqual(new[] { "No match " }, Dialogs.Shown);
@@ -92,21 +100,11 @@ namespace QuadeRio.Tests
         public void ClosingBeforeTheReportIsAnsweredEndsTheSearch()
         {
             Dialogs.Answer = DialogResult.None;
-            Control<Button>("_Save").PerformClick();
+            Control<Button>("_Search").PerformClick();
             Assert.IsTrue(Dialogs.Until(() => Dialogs.Shown.Contains("2 matching message(s) found")));
             search.Close();
             Dialogs.Answer = DialogResult.OK;
             Assert.IsTrue(Dialogs.Until(() => !Control<Thread>("_thread").IsAlive));
-        }
-
-        [Test]
-        public void ResetReturnsToTheFirstModeWithNoKeywordsOrResults()
-        {
-            Run(2, "lunch");
-            Control<Button>("_Search").PerformClick();
-            Assert.AreEqual(0, Control<ComboBox>("_Option").SelectedIndex);
-            Assert.AreEqual("", Control<TextBox>("_KeyWords").Text);
-            Assert.AreEqual(0, Control<ListView>("_ListView").Items.Count);
         }
 
         [Test]

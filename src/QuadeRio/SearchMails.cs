@@ -77,10 +77,10 @@ namespace QuadeRio {
                     item.ImageIndex = 0;
                 else
                     item.ImageIndex = 1;
-                // Long date, one space, then long time, both in the current culture's formats.
-                item.SubItems.Add (mail.DeliveryTime.ToLongDateString () + " " + mail.DeliveryTime.ToLongTimeString ());
                 item.SubItems.Add (mail.SenderName);    // sender name
                 item.SubItems.Add (mail.DisplayTo.ToString ());    // to
+                // Long date, one space, then long time, both in the current culture's formats.
+                item.SubItems.Add (mail.DeliveryTime.ToLongDateString () + " " + mail.DeliveryTime.ToLongTimeString ());
                 item.SubItems.Add (mail.Subject);   // subject
             }
             catch (Exception ex)
@@ -328,9 +328,8 @@ namespace QuadeRio {
             this._Search.UseVisualStyleBackColor = false;
             this._Search.MouseEnter += new System.EventHandler (this._Search_MouseEnter);
             this._Search.MouseLeave += new System.EventHandler (this._Search_MouseLeave);
-            // Clicking the button captioned Search runs _Save_Click, which resets the form and
-            // aborts any running search.
-            this._Search.Click += new System.EventHandler (this._Save_Click);
+            // Clicking the button captioned Search runs _Search_Click, which starts a search.
+            this._Search.Click += new System.EventHandler (this._Search_Click);
             // 
             // _Option
             // 
@@ -457,8 +456,10 @@ namespace QuadeRio {
         /// </summary>
         private  void    RunSearch ()
         {
-            _ListView.Items.Clear ();
-            _MapiMessages.Clear ();
+            Invoke (new MethodInvoker (() => {
+                _ListView.Items.Clear ();
+                _MapiMessages.Clear ();
+            }));
             try
             {
                 if (_option == 0)
@@ -472,11 +473,11 @@ namespace QuadeRio {
                             MethodInvoker invoker = null;
 
                             MapiMessage old = MapiMessage.FromMailMessage (MailMessage.Load (path));
-                            // Mode 0 is a case-insensitive substring test on DisplayTo, the
-                            // recipients' display string. The keyword is read from the text box
-                            // again for each file. An empty keyword matches every message, since
-                            // any string contains the empty string.
-                            if (old.DisplayTo.ToLower ().Contains (_KeyWords.Text.ToLower ()))
+                            // Mode 0 is a case-insensitive substring test on SenderName. The
+                            // keyword is read from the text box again for each file. An empty
+                            // keyword matches every message, since any string contains the empty
+                            // string.
+                            if (old.SenderName.ToLower ().Contains (_KeyWords.Text.ToLower ()))
                             {
                                 if (invoker == null)
                                     invoker = () => {
@@ -507,8 +508,8 @@ namespace QuadeRio {
                             MapiMessage mail = MapiMessage.FromMailMessage (MailMessage.Load (path));
 
                             // Mode 1 applies the same case-insensitive substring test to
-                            // SenderName.
-                            if (mail.SenderName.ToLower ().Contains (_KeyWords.Text.ToLower ()))
+                            // DisplayTo, the recipients' display string.
+                            if (mail.DisplayTo.ToLower ().Contains (_KeyWords.Text.ToLower ()))
                             {
                                 if (invoker == null)
                                     invoker = () => {
@@ -559,10 +560,9 @@ namespace QuadeRio {
                             MethodInvoker invoker = null;
 
                             MapiMessage old = MapiMessage.FromMailMessage (MailMessage.Load (path));
-                            // Mode 3 keeps messages delivered strictly after the picker's value,
-                            // including its time of day. A message delivered at exactly that
-                            // moment is left out.
-                            if (old.DeliveryTime > _Picker.Value)
+                            // Mode 3 tests only the has-attachment bit of the message flags; all
+                            // other flag bits are ignored. No keyword or date is read.
+                            if (old.Flags.HasFlag (MapiMessageFlags.MSGFLAG_HASATTACH))
                             {
                                 if (invoker == null)
                                     invoker = () => {
@@ -612,7 +612,8 @@ namespace QuadeRio {
                         {
                             MethodInvoker invoker = null;
                             MapiMessage old = MapiMessage.FromMailMessage (MailMessage.Load (path));
-                            // Mode 5 applies the same strictly-later test as mode 3.
+                            // Mode 5 keeps messages delivered strictly after the picker's value,
+                            // including its time of day; equal times are left out.
                             if (old.DeliveryTime > _Picker.Value)
                             {
                                 if (invoker == null)
@@ -639,9 +640,9 @@ namespace QuadeRio {
                         {
                             MethodInvoker invoker = null;
                             MapiMessage old = MapiMessage.FromMailMessage (MailMessage.Load (path));
-                            // Mode 6 tests only the has-attachment bit of the message flags; all
-                            // other flag bits are ignored. No keyword or date is read.
-                            if (old.Flags.HasFlag (MapiMessageFlags.MSGFLAG_HASATTACH))
+                            // Mode 6 keeps messages of high importance. No keyword or date is
+                            // read.
+                            if (old.Importance == MapiImportance.High)
                             {
                                 if (invoker == null)
                                     invoker = () => {
@@ -697,8 +698,8 @@ namespace QuadeRio {
 
         /// <summary>
         /// Stores the index and shows the input that mode uses: the text box for 0 to 2, the date
-        /// picker for 3 to 5, and neither for 6 or -1. For example, picking the fifth item, index
-        /// 4, shows the picker and keeps the "Search Words" label.
+        /// picker for 4 and 5, and neither for 3, 6 or -1. For example, picking the fifth item,
+        /// index 4, shows the picker and keeps the "Search Words" label.
         /// </summary>
         private void _Option_SelectedIndexChanged (object sender , EventArgs e)
         {
@@ -711,12 +712,12 @@ namespace QuadeRio {
                 _KeyWords.Visible = true;
                 return;
             }
-            else if (_option == 3 || _option == 4 || _option == 5)
+            else if (_option == 4 || _option == 5)
             {
                 _Picker.Visible = true;
                 return;
             }
-            // Reached only for modes with no input (6 or -1), so the "Search Words" label is
+            // Reached only for modes with no input (3, 6 or -1), so the "Search Words" label is
             // hidden as well.
             label1.Visible = false;
         }
