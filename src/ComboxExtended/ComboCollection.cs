@@ -1,7 +1,7 @@
 /*
- * Forwards add, insert, remove, lookup and indexing to the ComboBox item list held in ItemsBase,
- * and after each add, insert or remove it calls the UpdateItems handler with this collection as
- * sender.
+ * Forwards add, insert, remove, lookup, indexing, counting and clearing to the ComboBox item list
+ * held in ItemsBase, and after each add, insert or remove it calls the UpdateItems handler with
+ * this collection as sender.
  */
 using System;
 using System.Windows.Forms;
@@ -58,6 +58,26 @@ namespace ComboxExtended
 		public bool Contains(ComboBoxItem value)
 		{
 			return ItemsBase.Contains(value);
+		}
+		// Count, enumeration, Clear and RemoveAt also work on the ComboBox items, not on the
+		// base class's own list, which stays empty.
+		public new int Count
+		{
+			get { return ItemsBase.Count; }
+		}
+		public new IEnumerator GetEnumerator()
+		{
+			return ItemsBase.GetEnumerator();
+		}
+		public new void Clear()
+		{
+			ItemsBase.Clear();
+			UpdateItems(this, null);
+		}
+		public new void RemoveAt(int index)
+		{
+			ItemsBase.RemoveAt(index);
+			UpdateItems(this, null);
 		}
 	}
 }
