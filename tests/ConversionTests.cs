@@ -92,6 +92,22 @@ namespace QuadeRio.Tests
         }
 
         [Test]
+        public void ARootEndingInItsBackslashKeepsTheSubfolderNamesWhole()
+        {
+            Mail.Mbox(Directory.CreateDirectory(Path.Combine(source, "sub")).FullName, "three", "Deep", "Dan <dan@example.com>", "below");
+            foreach (int target in new[] { 0, 1, 6, 13 })
+            {
+                frmMainControl form = Open(target, true);
+                form.strSourceDirectory += "\\";
+                form.srcMboxFiles.Add(form.strSourceDirectory + "sub\\three.mbox");
+                Run(form, output + target + (target == 0 ? ".pst" : ""));
+            }
+            StringAssert.Contains("name=\"sub\"", File.ReadAllText(output + "0.pst"));
+            foreach (string folder in new[] { output + "1", output + "6", Path.Combine(output + "13", "_output") })
+                CollectionAssert.AreEqual(new[] { "sub" }, Directory.GetDirectories(folder).Select(Path.GetFileName));
+        }
+
+        [Test]
         public void FileMenuConvertOffersEveryTargetOfTheEdition()
         {
             int targets = -1;

@@ -146,9 +146,10 @@ namespace QuadeRio
                             strTarDirPath = outputPathTextBox.Text;
                         }
 
-                        // strPath is the file path with its first pos+1 characters removed; the
-                        // loop below consumes it one folder segment at a time.
-                        string strPath = srcMboxFiles[i].ToString().Substring(pos + 1);
+                        // strPath is the file path with the root and the backslash after it
+                        // removed; a root such as C:\ already ends in that backslash. The loop
+                        // below consumes it one folder segment at a time.
+                        string strPath = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith(@"\") ? pos : pos + 1);
 
                         iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (iIndex != -1)
@@ -649,9 +650,9 @@ namespace QuadeRio
                         // the root leaves it empty and keeps the previous display path.
                         currentFolderName = string.Empty;
 
-                        // strRelativePath is the file path with its first pos+1 characters
-                        // dropped.
-                        string strRelativePath = srcMboxFiles[i].ToString().Substring(pos + 1);
+                        // strRelativePath is the file path with the root and the backslash after
+                        // it dropped, as in the directory export.
+                        string strRelativePath = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith(@"\") ? pos : pos + 1);
                         int n = strRelativePath.LastIndexOf(@"\");
                         if (n != -1)
                         {
@@ -797,8 +798,8 @@ namespace QuadeRio
                         else
                             storeFolder = personalStorage.CreatePredefinedFolder("Notes Directory", Aspose.Email.Storage.Pst.StandardIpmFolder.Appointments);
 
-                        // strPath is again the file path minus its first pos+1 characters.
-                        string strPath = srcMboxFiles[i].ToString().Substring(pos + 1);
+                        // strPath is again the file path minus the root and the backslash after it.
+                        string strPath = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith(@"\") ? pos : pos + 1);
 
                         iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (iIndex != -1)

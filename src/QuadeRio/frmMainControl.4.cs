@@ -158,9 +158,10 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-                            string strSubFolder = srcMboxFiles[i].ToString().Substring(iSourceLength+1);
+                            string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
 							// The relative path is whatever follows the source root and one
-							// separator. For D:\Data\Mail\Work\Old\x.mbox with a root length of 12
+							// separator, which a root such as C:\ already ends in. For
+							// D:\Data\Mail\Work\Old\x.mbox with a root length of 12
 							// it is Work\Old\x.mbox, and the loop below turns the base into
 							// O:\Out\Mail\Work\Old. When the source root has no backslash, no
 							// subfolders are recreated. A file path shorter than the root plus one
@@ -405,7 +406,7 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-                            string strSubFolder = srcMboxFiles[i].ToString().Substring(iSourceLength+1);
+                            string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
 							// Walks the relative path one folder at a time, appending and creating
 							// each missing folder, and stops at the file name.
 							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
@@ -625,7 +626,7 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-                            string strSubFolder = srcMboxFiles[i].ToString().Substring(iSourceLength+1);
+                            string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
 							// The subfolder loop runs only when the source root contains a
 							// backslash, matching the base-folder rule above.
 							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
@@ -842,7 +843,7 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-                            string strSubFolder = srcMboxFiles[i].ToString().Substring(iSourceLength+1);
+                            string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
 							// For D:\Data\Mail\Work\x.mbox and root D:\Data\Mail, the remainder
 							// Work\x.mbox adds one folder, Work, to the base.
 							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
@@ -1087,7 +1088,7 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-							string strSubFolder = srcMboxFiles[i].ToString().Substring(iSourceLength+1);
+							string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
 							// Relative folders are recreated under the base only when the source
 							// root has a backslash.
 							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');

@@ -88,7 +88,7 @@ namespace QuadeRio
                         }
                         else
                             strFolder = outputPathTextBox.Text;
-                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(nSourceDirectoryLength + 1);
+                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(strSourceDirectory.EndsWith("\\") ? nSourceDirectoryLength : nSourceDirectoryLength + 1);
                         npos = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (npos != -1)
                         {
@@ -239,7 +239,7 @@ namespace QuadeRio
                         }
                         else
                             strFolder = outputPathTextBox.Text;
-                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(nSourceDirectoryLength + 1);
+                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(strSourceDirectory.EndsWith("\\") ? nSourceDirectoryLength : nSourceDirectoryLength + 1);
                         npos = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (npos != -1)
                         {
@@ -388,7 +388,7 @@ namespace QuadeRio
                         }
                         else
                             strFolder = outputPathTextBox.Text;
-                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(nSourceDirectoryLength + 1);
+                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(strSourceDirectory.EndsWith("\\") ? nSourceDirectoryLength : nSourceDirectoryLength + 1);
                         npos = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (npos != -1)
                         {
@@ -530,7 +530,7 @@ namespace QuadeRio
                         }
                         else
                             strFolder = outputPathTextBox.Text;
-                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(nSourceDirectoryLength + 1);
+                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(strSourceDirectory.EndsWith("\\") ? nSourceDirectoryLength : nSourceDirectoryLength + 1);
                         npos = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (npos != -1)
                         {
