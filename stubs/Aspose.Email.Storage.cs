@@ -61,7 +61,8 @@ namespace Aspose.Email.Storage.Pst
 
     public enum StandardIpmFolder
     {
-        Appointments
+        Appointments,
+        Inbox
     }
 
     public class FolderInfo
@@ -125,12 +126,16 @@ namespace Aspose.Email.Storage.Pst
 
         public FolderInfo Store { get { return new FolderInfo(root, this); } }
 
-        /// <summary>Gives the top folder of that name, adding it the first time.</summary>
+        /// <summary>Gives the top folder of that name, adding it of the given kind the first time.</summary>
         public FolderInfo CreatePredefinedFolder(string name, StandardIpmFolder type)
         {
             XElement folder = root.Elements("folder").FirstOrDefault(f => (string)f.Attribute("name") == name);
             if (folder == null)
-                return Store.AddSubFolder(name);
+            {
+                folder = Store.AddSubFolder(name).Element;
+                folder.SetAttributeValue("kind", type);
+                Save();
+            }
             return new FolderInfo(folder, this);
         }
 

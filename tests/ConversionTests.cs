@@ -264,6 +264,7 @@ namespace QuadeRio.Tests
         {
             Run(Open(0), output + ".pst");
             string store = File.ReadAllText(output + ".pst");
+            StringAssert.Contains("kind=\"Inbox\"", store);
             StringAssert.Contains("Subject: Budget plan", store);
             StringAssert.Contains("Subject: Lunch", store);
         }

@@ -778,25 +778,25 @@ namespace QuadeRio
                         Aspose.Email.Storage.Pst.FolderInfo storeFolder = null;
                         string strFolder = string.Empty;
                         // For each file, a folder named after the last segment of the source root
-                        // is requested as a predefined Appointments-type folder. If creating it
-                        // throws, the store's predefined Appointments folder is used instead. With
-                        // no backslash in the root, a folder named Notes Directory is created, and
-                        // an exception there skips the file.
+                        // is requested as a predefined Inbox-type (mail) folder. If creating it
+                        // throws, the store's predefined Inbox folder is used instead. With no
+                        // backslash in the root, a folder named Notes Directory is created, and an
+                        // exception there skips the file.
                         int iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (iIndex != -1)
                         {
                             strFolder = strSourceDirectory.ToString().Substring(iIndex + 1);
                             try
                             {
-                                storeFolder = personalStorage.CreatePredefinedFolder(strFolder, Aspose.Email.Storage.Pst.StandardIpmFolder.Appointments);
+                                storeFolder = personalStorage.CreatePredefinedFolder(strFolder, Aspose.Email.Storage.Pst.StandardIpmFolder.Inbox);
                             }
                             catch
                             {
-                                storeFolder = personalStorage.GetPredefinedFolder(Aspose.Email.Storage.Pst.StandardIpmFolder.Appointments);
+                                storeFolder = personalStorage.GetPredefinedFolder(Aspose.Email.Storage.Pst.StandardIpmFolder.Inbox);
                             }
                         }
                         else
-                            storeFolder = personalStorage.CreatePredefinedFolder("Notes Directory", Aspose.Email.Storage.Pst.StandardIpmFolder.Appointments);
+                            storeFolder = personalStorage.CreatePredefinedFolder("Notes Directory", Aspose.Email.Storage.Pst.StandardIpmFolder.Inbox);
 
                         // strPath is again the file path minus the root and the backslash after it.
                         string strPath = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith(@"\") ? pos : pos + 1);
