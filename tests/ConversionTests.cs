@@ -175,10 +175,12 @@ namespace QuadeRio.Tests
         }
 
         [Test]
-        public void FoldersTargetWritesTheMessagesToAnMbox()
+        public void FoldersTargetWritesTheMessagesToAnMboxAndAddsToOneThatExists()
         {
             Run(Open(5), output);
             StringAssert.Contains("Subject: Budget plan", Written("*.mbox"));
+            Run(Open(5), output);
+            Assert.AreEqual(2, System.Text.RegularExpressions.Regex.Matches(Written("*.mbox"), "Subject: Budget plan").Count);
         }
 
         [Test]
@@ -257,6 +259,8 @@ namespace QuadeRio.Tests
             Directory.CreateDirectory(Path.Combine(signatures, "ann_Files"));
             Run(Open(14, true), null);
             StringAssert.Contains("Subject: Budget plan", Written("*", Path.Combine(signatures, "ann_Files")));
+            Run(Open(14, true), null);
+            Assert.AreEqual(2, System.Text.RegularExpressions.Regex.Matches(Written("*", Path.Combine(signatures, "ann_Files")), "Subject: Lunch").Count);
         }
 
         [Test]

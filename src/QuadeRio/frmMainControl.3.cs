@@ -53,14 +53,17 @@ namespace QuadeRio
                     if (fi != -1)
                         fileName = folderPath.Substring(fi + 1);
                     string mboxFile = folderPath + @"\" + fileName + ".mbox";
-                    if (!File.Exists(mboxFile))
+                    // The writer moves to this folder's mbox unless it is open on it already; an
+                    // mbox that exists is added to.
+                    if (mboxWriter == null || mboxFilePath != mboxFile)
                     {
                         if (mboxWriter != null)
                         {
                             ((MboxStorageWriter)mboxWriter).Dispose();
                             mboxWriter = null;
                         }
-                        mboxWriter = new MboxrdStorageWriter(mboxFile, false);
+                        mboxFilePath = mboxFile;
+                        mboxWriter = new MboxrdStorageWriter(mboxFile, File.Exists(mboxFile));
                     }
                 }
                 else if (iSavingType == (int)SaveType.LIST)

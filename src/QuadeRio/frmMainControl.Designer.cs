@@ -219,20 +219,20 @@ namespace QuadeRio
                             try
                             {
                                 strFolder = outputPathTextBox.Text + '\\' + strFolder + "_Files";
-                                if (!System.IO.Directory.Exists(strFolder))
+                                // The writer moves to each folder's mbox unless it is open on it
+                                // already, and an mbox that exists, from earlier in this run or
+                                // from an earlier run, is added to.
+                                if (mboxWriter == null || mboxFilePath != outputPathTextBox.Text + '\\' + str1)
                                 {
                                     System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strFolder);
                                     mboxFilePath = outputPathTextBox.Text + '\\' + str1;
 
-                                    if (!System.IO.File.Exists(mboxFilePath))
+                                    if (mboxWriter != null)
                                     {
-                                        if (mboxWriter != null)
-                                        {
-                                            mboxWriter.Dispose();
-                                            mboxWriter = null;
-                                        }
-                                        mboxWriter = new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(mboxFilePath, false);
+                                        mboxWriter.Dispose();
+                                        mboxWriter = null;
                                     }
+                                    mboxWriter = new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(mboxFilePath, System.IO.File.Exists(mboxFilePath));
                                 }
                             }
                             catch { }
@@ -249,24 +249,21 @@ namespace QuadeRio
                                 if (npos == -1)
                                     break;
                                 string str2 = datFirstEntry.Substring(0, npos);
-                                if (!System.IO.Directory.Exists(strFolder + '\\' + str2))
+                                if (mboxWriter == null || mboxFilePath != strFolder + '\\' + str2)
                                 {
                                     string strpath = strFolder + '\\' + str2;
                                     strFolder = strFolder + '\\' + str2 + "_Files";
                                     System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strFolder);
                                     mboxFilePath = strpath;
-                                    if (!System.IO.File.Exists(mboxFilePath))
+                                    if (mboxWriter != null)
                                     {
-                                        if (mboxWriter != null)
-                                        {
-                                            mboxWriter.Dispose();
-                                            mboxWriter = null;
-                                        }
-                                        mboxWriter = new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(mboxFilePath, false);
+                                        mboxWriter.Dispose();
+                                        mboxWriter = null;
                                     }
+                                    mboxWriter = new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(mboxFilePath, System.IO.File.Exists(mboxFilePath));
                                 }
                                 else
-                                    strFolder = strFolder + '\\' + str2;
+                                    strFolder = strFolder + '\\' + str2 + "_Files";
                                 datFirstEntry = datFirstEntry.Remove(0, npos + 1);
                             }
                         }
