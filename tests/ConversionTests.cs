@@ -166,6 +166,23 @@ namespace QuadeRio.Tests
         }
 
         [Test]
+        public void FilesThatFailAreCountedInTheSummary()
+        {
+            frmMainControl form = Open(1);
+            form.srcMboxFiles.Add(Path.Combine(source, "missing.mbox"));
+            Run(form, output);
+            Assert.IsTrue(Dialogs.Shown.Any(s => s.EndsWith("1 file(s) could not be converted")), string.Join(" | ", Dialogs.Shown));
+
+            Dialogs.Shown.Clear();
+            Mail.Mbox(Directory.CreateDirectory(Path.Combine(source, "sub")).FullName, "three", "Deep", "Dan <dan@example.com>", "below");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(output + "2", Path.GetFileName(source))).FullName, "sub"), "");
+            form = Open(10, true);
+            form.srcMboxFiles.Add(form.strSourceDirectory + "\\sub\\three.mbox");
+            Run(form, output + "2");
+            Assert.IsTrue(Dialogs.Shown.Any(s => s.StartsWith("Conversion Completed") && s.EndsWith("1 file(s) could not be converted")), string.Join(" | ", Dialogs.Shown));
+        }
+
+        [Test]
         public void PdfTargetWritesAPdfForEachMessage()
         {
             Run(Open(4), output);

@@ -51,8 +51,8 @@ namespace QuadeRio
                 //Create Directory structure and Notes based documents in it
                 for (int i = 0; i < srcMboxFiles.Count; i++)
                 {
-                    // An exception anywhere in one file's handling is swallowed by the matching
-                    // catch, so that file is skipped and the loop moves on to the next.
+                    // An exception anywhere in one file's handling is caught by the matching catch,
+                    // which adds the file to skippedFiles for the summary, and the loop moves on.
                     try
                     {
                         //abort operation when user requests a STOP, breaks out of big loop
@@ -211,7 +211,7 @@ namespace QuadeRio
                         // 10, 11 and 0 in this second slot.
                         ReadFolderStructure(iRecCnt, 9, null, strTarDirPath, srcMboxFiles[i].ToString(), "");
                     }
-                    catch { }
+                    catch { skippedFiles.Add(srcMboxFiles[i]); }
                 }
 
                 //Compensating for the original file's last modified date
@@ -293,7 +293,7 @@ namespace QuadeRio
                 // bar.
                 strStatMsg = strStatMsg + " file export! The output file has been saved into the directory\r";
 
-                strStatMsg = strStatMsg + @"| " + mailboxName;
+                strStatMsg = strStatMsg + @"| " + mailboxName + getSkippedInfo();
 
 
                 string strDelUnZipDirPath = string.Empty;
@@ -494,9 +494,9 @@ namespace QuadeRio
                             // directory and the relative folder path as the last argument.
                             ReadFolderStructure(iCounter, 10, null, "", srcMboxFiles[i].ToString(), strPath);
                         }
-                        catch { }
+                        catch { skippedFiles.Add(srcMboxFiles[i]); }
                     }
-                    catch { continue; }
+                    catch { skippedFiles.Add(srcMboxFiles[i]); continue; }
                 }
 
                 //Termination
@@ -525,7 +525,7 @@ namespace QuadeRio
 
                 // The summary names the trimmed output path, which is the new database file.
                 strTargetMailFile = outputPathTextBox.Text.Trim();
-                strStatMsg = strStatMsg + @"| " + strTargetMailFile;
+                strStatMsg = strStatMsg + @"| " + strTargetMailFile + getSkippedInfo();
 
 
                 string strUnZipDir = string.Empty;
@@ -690,7 +690,7 @@ namespace QuadeRio
                         // above for this file and this run.
                         ReadFolderStructure(iCounter, 11, null, "", srcMboxFiles[i].ToString(), "");
                     }
-                    catch { }
+                    catch { skippedFiles.Add(srcMboxFiles[i]); }
                 }
 
                 string strStatMsg;
@@ -703,7 +703,7 @@ namespace QuadeRio
                 // opened for an Exchange target.
                 strStatMsg = strStatMsg + " mail uploaded! The output file has been saved into the directory\r";
 
-                strStatMsg = strStatMsg + @"| " + strDirName.Trim();
+                strStatMsg = strStatMsg + @"| " + strDirName.Trim() + getSkippedInfo();
 
                 //Termination
                 ResetForm();
@@ -863,7 +863,7 @@ namespace QuadeRio
                         // slot.
                         ReadFolderStructure(iCounter, 0, storeFolder, "", srcMboxFiles[i].ToString(), "");
                     }
-                    catch { }
+                    catch { skippedFiles.Add(srcMboxFiles[i]); }
                 }
 
                 // The storage is disposed after the loop, whether it ended normally or by cancel,
@@ -879,7 +879,7 @@ namespace QuadeRio
 
                 strStatMsg = strStatMsg + " file export! The output file has been saved into the directory\r";
 
-                strStatMsg = strStatMsg + @"| " + outputPathTextBox.Text.Trim();
+                strStatMsg = strStatMsg + @"| " + outputPathTextBox.Text.Trim() + getSkippedInfo();
 
                 string strUnZipDir = string.Empty;
 

@@ -648,6 +648,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            skippedFiles.Add(strTreePath);
 
                         }
                     }
@@ -841,6 +842,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            skippedFiles.Add(strTreePath);
 
                         }
                     }
@@ -1036,6 +1038,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            skippedFiles.Add(strTreePath);
                         }
                     }
                     else if (iSavingType == (int)SaveType.DOCX)
@@ -1229,6 +1232,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            skippedFiles.Add(strTreePath);
                         }
                     }
                     else if (iSavingType == (int)SaveType.EXCHANGE_SERVER)
@@ -1239,6 +1243,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            skippedFiles.Add(strTreePath);
 
                         }
                     }
@@ -1462,6 +1467,7 @@ namespace QuadeRio
                         }
                         catch
                         {
+                            skippedFiles.Add(strTreePath);
                         }
                     }
                     else if (iSavingType == (int)SaveType.LIST)
@@ -1472,11 +1478,13 @@ namespace QuadeRio
 				}
 				catch
 				{
+					skippedFiles.Add(strTreePath);
 				}
                              
 			}
 			catch
 			{
+				skippedFiles.Add(strTreePath);
 			}
 		}
     }

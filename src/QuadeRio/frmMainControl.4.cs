@@ -21,9 +21,9 @@ namespace QuadeRio
 	public partial class frmMainControl : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Runs the shared pipeline with rootLev 2. A failure on one file is swallowed by the
-		/// per-file catch, so the remaining files still run. An exception outside the loop ends in
-		/// a plain message box showing its text.
+		/// Runs the shared pipeline with rootLev 2. A failure on one file is caught by the per-file
+		/// catch, which adds the file to skippedFiles for the summary, so the remaining files still
+		/// run. An exception outside the loop ends in a plain message box showing its text.
 		/// </summary>
 		private void ExportMboxFilesLevel2()
 		{
@@ -230,7 +230,7 @@ namespace QuadeRio
 							ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
-					catch{}
+					catch{ skippedFiles.Add(srcMboxFiles[i]); }
 				}
 
 				// The summary starts with lookup 588 after a cancel or lookup 627 otherwise,
@@ -241,7 +241,7 @@ namespace QuadeRio
 					strCompleted = Bootstrap.StringLookup.GetString(588);
 				else
 					strCompleted = Bootstrap.StringLookup.GetString(627);
-				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim();
+				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim() + getSkippedInfo();
 				savePath = outputPathTextBox.Text;
 				// ResetForm runs before any message is shown. The last Process.Start reads
 				// outputPathTextBox again after this reset, unlike savePath, which was read before
@@ -464,7 +464,7 @@ namespace QuadeRio
                             ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
-					catch{}
+					catch{ skippedFiles.Add(srcMboxFiles[i]); }
 				}
 				
 				// Lookup 588 is chosen when the loop was left through a cancel, and lookup 627
@@ -474,7 +474,7 @@ namespace QuadeRio
 					strCompleted = Bootstrap.StringLookup.GetString(588);
 				else
 					strCompleted = Bootstrap.StringLookup.GetString(627);
-				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim();
+				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim() + getSkippedInfo();
 				string savePath = outputPathTextBox.Text;
 				ResetForm();
 				string strCaption = strMessageBoxCaption;
@@ -683,7 +683,7 @@ namespace QuadeRio
                             ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
-					catch{}
+					catch{ skippedFiles.Add(srcMboxFiles[i]); }
 				}
 				
 				string strCompleted;
@@ -691,7 +691,7 @@ namespace QuadeRio
 					strCompleted = Bootstrap.StringLookup.GetString(588);
 				else
 					strCompleted = Bootstrap.StringLookup.GetString(627);
-				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim();
+				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim() + getSkippedInfo();
 				string savePath = outputPathTextBox.Text;
 				ResetForm();
 				string strCaption = strMessageBoxCaption;
@@ -901,7 +901,7 @@ namespace QuadeRio
                             ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
-					catch{}
+					catch{ skippedFiles.Add(srcMboxFiles[i]); }
 				}
 
 				string strCompleted;
@@ -911,7 +911,7 @@ namespace QuadeRio
 					strCompleted = Bootstrap.StringLookup.GetString(627);
 				// The trimmed output path is appended after lookup 696 for both the cancelled and
 				// the finished message.
-				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim();
+				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim() + getSkippedInfo();
 				string savePath = outputPathTextBox.Text;
 				ResetForm();
 				string strCaption = strMessageBoxCaption;
@@ -1143,7 +1143,7 @@ namespace QuadeRio
 							ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
-					catch{}
+					catch{ skippedFiles.Add(srcMboxFiles[i]); }
 				}
 
 				// CloseWord runs once after the loop, whether it finished or was cancelled, and
@@ -1161,7 +1161,7 @@ namespace QuadeRio
 					strCompleted = Bootstrap.StringLookup.GetString(588);
 				else
 					strCompleted = Bootstrap.StringLookup.GetString(627);
-				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim();
+				strCompleted = strCompleted + Bootstrap.StringLookup.GetString(696) + outputPathTextBox.Text.Trim() + getSkippedInfo();
 				string savePath = outputPathTextBox.Text;
 				// ResetForm follows CloseWord, so the form is reset only after the Word session
 				// has been closed.

@@ -441,6 +441,7 @@ namespace QuadeRio
 
           ///Configure progress bar values
           this.overallProgressBar.Maximum = srcMboxFiles.Count;
+          skippedFiles.Clear();
           // Two checks must pass before any thread is made: at least one source file and a
           // non-blank output path.
           if (srcMboxFiles.Count == 0)

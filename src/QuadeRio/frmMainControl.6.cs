@@ -220,6 +220,7 @@ namespace QuadeRio
                 else
                 {
                     exchangeDomain = strSourceDirectory;
+                    skippedFiles.Clear();
                     // The progress maximum is the number of source files. With zero files it is
                     // set to 0 and the run stops at the message below.
                     this.overallProgressBar.Maximum = srcMboxFiles.Count;

@@ -124,7 +124,7 @@ namespace QuadeRio
                             MailboxFileCounter = ctr;
                         ReadFolderStructure(MailboxFileCounter, 8, null, strFolder, srcMboxFiles[ctr].ToString(), "");
                     }
-                    catch { }
+                    catch { skippedFiles.Add(srcMboxFiles[ctr]); }
                 }
                 try
                 {                   
@@ -136,7 +136,7 @@ namespace QuadeRio
                     msg = "Conversion Aborted";
                 else
                     msg = "Conversion Completed";
-                msg = msg + Environment.NewLine  +"Output directory is "+ outputPathTextBox.Text.Trim();
+                msg = msg + Environment.NewLine  +"Output directory is "+ outputPathTextBox.Text.Trim() + getSkippedInfo();
                 string strDestinationDirectory = outputPathTextBox.Text;
                 ResetForm();
                 System.Windows.Forms.DialogResult dr1 = TopMostMessageBox.Show(msg, strMessageBoxCaption);
@@ -282,7 +282,7 @@ namespace QuadeRio
                             MailboxFileCounter = ctr;
                         ReadFolderStructure(MailboxFileCounter, 12, null, strFolder, srcMboxFiles[ctr].ToString(), "");
                     }
-                    catch { }
+                    catch { skippedFiles.Add(srcMboxFiles[ctr]); }
                 }
                 if (mboxWriter != null)
                 {
@@ -295,7 +295,7 @@ namespace QuadeRio
                 else
                     msg = "Conversion Completed";
                 string strDestinationDirectory = outputPathTextBox.Text.Trim();
-                msg = msg + Environment.NewLine  +"Output directory is "+strDestinationDirectory;
+                msg = msg + Environment.NewLine  +"Output directory is "+strDestinationDirectory + getSkippedInfo();
                 string strFilename = outputPathTextBox.Text;
                 ResetForm();
                 TopMostMessageBox.Show(msg, strMessageBoxCaption);
@@ -421,7 +421,7 @@ namespace QuadeRio
                             MailboxFileCounter = ctr;
                         ReadFolderStructure(MailboxFileCounter, 4, null, strFolder, srcMboxFiles[ctr].ToString(), "");
                     }
-                    catch { }
+                    catch { skippedFiles.Add(srcMboxFiles[ctr]); }
                 }
                 if (mboxWriter != null)
                 {
@@ -433,7 +433,7 @@ namespace QuadeRio
                     msg = "Conversion Aborted";
                 else
                     msg = "Conversion Completed";
-                msg = msg + Environment.NewLine + "Output directory is " + outputPathTextBox.Text.Trim();
+                msg = msg + Environment.NewLine + "Output directory is " + outputPathTextBox.Text.Trim() + getSkippedInfo();
                 string strFilename = outputPathTextBox.Text;
                 ResetForm();
                 System.Windows.Forms.DialogResult dr1 = TopMostMessageBox.Show(msg, strMessageBoxCaption);
@@ -565,14 +565,14 @@ namespace QuadeRio
                             MailboxFileCounter = ctr;
                         ReadFolderStructure(MailboxFileCounter, 3, null, strFolder, srcMboxFiles[ctr].ToString(), "");
                     }
-                    catch { }
+                    catch { skippedFiles.Add(srcMboxFiles[ctr]); }
                 }
                 string msg;
                 if (cancelRequested)
                     msg = "Conversion Aborted";
                 else
                     msg = "Conversion Completed";
-                msg = msg + Environment.NewLine + "Output directory is " + outputPathTextBox.Text.Trim();
+                msg = msg + Environment.NewLine + "Output directory is " + outputPathTextBox.Text.Trim() + getSkippedInfo();
                 string filename = outputPathTextBox.Text;
                 ResetForm();
                 TopMostMessageBox.Show(msg,strMessageBoxCaption);

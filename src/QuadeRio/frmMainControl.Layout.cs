@@ -181,5 +181,13 @@ namespace QuadeRio
         {
             return "*****Demo Version...Only 25 MBOX files converted from each checked folder";
         }
+
+        /// <summary>The summary's note of the files whose conversion failed; empty when none did.</summary>
+        private string getSkippedInfo()
+        {
+            if (skippedFiles.Count == 0)
+                return string.Empty;
+            return System.Environment.NewLine + skippedFiles.Count + " file(s) could not be converted";
+        }
     }
 }
