@@ -227,7 +227,7 @@ namespace QuadeRio.Tests
         }
 
         [Test]
-        public void ExchangeTargetUploadsToTheMailboxAndRefusesABlankUser()
+        public void ExchangeTargetUploadsToTheMailboxAndRefusesABlankUserOrAFailedConnection()
         {
             string mailbox = Mail.NewFolder();
             Environment.SetEnvironmentVariable("EWS_MAILBOX_DIR", mailbox);
@@ -242,6 +242,15 @@ namespace QuadeRio.Tests
             form = Open(11);
             ((Button)Dialogs.Field(form, "browseButton")).PerformClick();
             Assert.IsTrue(Dialogs.Until(() => Dialogs.Shown.Any(s => s.StartsWith("Please Select Proper Office 365 Account Details"))));
+            form.Close();
+
+            File.WriteAllText(Path.Combine(mailbox, "bo"), "");
+            form = Open(11);
+            ((TextBox)Dialogs.Field(form, "exchangeUserTextBox")).Text = "bo";
+            ((TextBox)Dialogs.Field(form, "exchangePasswordTextBox")).Text = "secret";
+            ((Button)Dialogs.Field(form, "browseButton")).PerformClick();
+            Assert.IsTrue(Dialogs.Until(() => Dialogs.Shown.Contains("Please specify proper  MsExchange Server connection.")), string.Join(" | ", Dialogs.Shown));
+            Assert.IsNull(Dialogs.Field(form, "exportThread"));
             form.Close();
         }
 

@@ -427,25 +427,29 @@ namespace QuadeRio
         /// <summary>
         /// Runs on backgroundWorker's thread. It requires a non-blank user name and password,
         /// builds an EWS client for the Office 365 endpoint, and calls GetMailboxInfo as a
-        /// connection test. In the inner block a failure stops the run only while Client is still
-        /// null; any other exception reaches the outer catch, which shows a generic message and
-        /// resets the form.
+        /// connection test. In the inner block a failure stops the run when there is no client or
+        /// no mailbox info, as with a wrong password; any other exception reaches the outer catch,
+        /// which shows a generic message and resets the form.
         /// </summary>
         public void Office365Option()
         {
 
             try
             {
-                if (exchangeUserTextBox.Text.Trim() != string.Empty && exchangePasswordTextBox.Text.Trim() != string.Empty)
+                // The account fields belong to the UI thread, so they are read there.
+                string strUser = string.Empty, strPassword = string.Empty;
+                Invoke(new MethodInvoker(() => { strUser = exchangeUserTextBox.Text; strPassword = exchangePasswordTextBox.Text; }));
+                if (strUser.Trim() != string.Empty && strPassword.Trim() != string.Empty)
                 {
                     try
                     {
                         UpdateItemStatus(-1);
-                        NetworkCredential cred = new NetworkCredential(exchangeUserTextBox.Text, this.exchangePasswordTextBox.Text, "");
+                        exchangeMailbox = null;
+                        NetworkCredential cred = new NetworkCredential(strUser, strPassword, "");
                         this.Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(@"https://outlook.office365.com/EWS/Exchange.asmx", cred);
                         // Makes the client treat "/" as the separator in folder paths.
                         Client.UseSlashAsFolderSeparator = true;
-                        exchangeMailbox = Client.GetMailboxInfo(exchangeUserTextBox.Text);//checks the connectiong.
+                        exchangeMailbox = Client.GetMailboxInfo(strUser);//checks the connectiong.
                         if (Client == null)
                         {
                             string Dmssg = "Please specify proper  MsExchange Server connection.";
@@ -458,7 +462,7 @@ namespace QuadeRio
                     catch
                     {
 
-                        if (Client == null)
+                        if (Client == null || exchangeMailbox == null)
                         {
                             string Dmssg = "Please specify proper  MsExchange Server connection.";
                             MessageBoxButtons buttons = MessageBoxButtons.OK;
