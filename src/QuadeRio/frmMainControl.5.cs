@@ -461,8 +461,11 @@ namespace QuadeRio
             return;
           }
           // Each exportFormat value maps to one worker method; 2 and 3 share one, as do 6 and 7.
+          // A format with no worker starts nothing, and a finished thread from an earlier run is
+          // not started again.
           if (defaultFileName == StringLookup.GetString(7029))
           {
+            exportThread = null;
             if (exportFormat == 2 || exportFormat == 3)
               exportThread = new Thread(new ThreadStart(ExportMboxFilesLevel2));
             else if (exportFormat == 1)
@@ -488,8 +491,8 @@ namespace QuadeRio
               browseButton2.Enabled = false;
               exportTypeComboBox.Enabled = false;
               folderComboBox.Enabled = false;
+              exportThread.Start();
             }
-            exportThread.Start();
           }
           else if (defaultFileName == StringLookup.GetString(436))
           {
