@@ -212,9 +212,13 @@ namespace QuadeRio.Tests
         [Test]
         public void TxtTargetWritesTheTextAndSavesAttachments()
         {
+            string unnamed = Mail.Mbox(source, "three", "Unnamed", "Dan <dan@example.com>", "see file", "x.txt");
+            File.WriteAllText(unnamed, File.ReadAllText(unnamed).Replace("; name=x.txt", "").Replace("; filename=x.txt", ""));
             Run(Open(8), output);
             StringAssert.Contains("Subject: Budget plan", Written("*.txt"));
+            StringAssert.Contains("Subject: Unnamed", Written("*.txt"));
             Assert.AreEqual("attached text", File.ReadAllText(Path.Combine(output, "Attachments", "notes.txt")));
+            Assert.AreEqual("attached text", File.ReadAllText(Path.Combine(output, "Attachments", "attachment")));
         }
 
         [Test]

@@ -696,6 +696,9 @@ namespace QuadeRio
                                 }
 								
                                 attName = AttachmentFileName(attName);
+                                // An attachment with no name is still saved, under a name of its own.
+                                if (attName.Length == 0)
+                                    attName = "attachment";
                                 string path1 = attachmentsFolder + @"\" + attName;
                                 if (File.Exists(path1))
                                 {
@@ -890,6 +893,9 @@ namespace QuadeRio
                                 }
 								
                                 attName = AttachmentFileName(attName);
+                                // An attachment with no name is still saved, under a name of its own.
+                                if (attName.Length == 0)
+                                    attName = "attachment";
                                 string path1 = attachmentsFolder + @"\" + attName;
                                 if (File.Exists(path1))
                                 {
@@ -1085,6 +1091,9 @@ namespace QuadeRio
                                 }
 
                                 attName = AttachmentFileName(attName);
+                                // An attachment with no name is still saved, under a name of its own.
+                                if (attName.Length == 0)
+                                    attName = "attachment";
                                 string path1 = attachmentsFolder + @"\" + attName;
                                 if (File.Exists(path1))
                                 {
