@@ -298,13 +298,13 @@ namespace QuadeRio
 
                 string strDelUnZipDirPath = string.Empty;
 
-                // strDelUnZipDirPath is the output path text cut just after the position of the
-                // last backslash in mailboxName. It stays empty when mailboxName has none, and the
-                // Exists check then skips Explorer.
+                // strDelUnZipDirPath is mailboxName cut just after its last backslash, the folder
+                // that holds the archive. It stays empty when mailboxName has none, and the Exists
+                // check then skips Explorer.
                 int iIndex1 = mailboxName.LastIndexOf('\\');
                 if (iIndex1 != -1)
                 {
-                    strDelUnZipDirPath = outputPathTextBox.Text.Substring(0);
+                    strDelUnZipDirPath = mailboxName.Substring(0);
                     strDelUnZipDirPath = strDelUnZipDirPath.Remove(iIndex1 + 1);
                 }
 

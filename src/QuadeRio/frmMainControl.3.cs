@@ -580,8 +580,10 @@ namespace QuadeRio
                                     attName = AttachmentFileName(attName);
                                     if (attName != null)
                                     {
-                                        att.Save(folderPath + '\\' + attName);
-                                        string filePathAttach = (folderPath + '\\' + attName);
+                                        // Saved in the temp folder, so that no exported or working
+                                        // file of the same name is overwritten and then deleted.
+                                        att.Save(Path.GetTempPath() + attName);
+                                        string filePathAttach = (Path.GetTempPath() + attName);
 
                                         PdfFileSpecification fileSpecification =
                                             PdfFileSpecification.FileEmbedded(writerIt, filePathAttach,

@@ -244,6 +244,7 @@ namespace QuadeRio
 			// Trimming first means a repeated call recomputes the padding instead of adding to the
 			// old one.
 			Text = text + Text.Trim();
+			graphics.Dispose();
 		}
 
 		protected override void Dispose(bool disposing)
