@@ -238,6 +238,7 @@ namespace QuadeRio
 
                 //Create and write the Tar and GZip Tar files
                 string strDirPath;
+                bool blArchived = false;
                 try
                 {
                     strDirPath = outputPathTextBox.Text;
@@ -267,6 +268,7 @@ namespace QuadeRio
                                 // contents only after the archive is written; a mailboxName inside
                                 // that folder would be deleted along with it.
                                 UpdateStatusMessage(-2);
+                                blArchived = true;
                                 //Delete the directory and its contents
                                 Directory.Delete(strDirPath, true);
                             }
@@ -294,6 +296,9 @@ namespace QuadeRio
                 strStatMsg = strStatMsg + " file export! The output file has been saved into the directory\r";
 
                 strStatMsg = strStatMsg + @"| " + mailboxName + getSkippedInfo();
+                // A failed archive step is said, and the converted files stay in the output folder.
+                if (!blArchived)
+                    strStatMsg = strStatMsg + Environment.NewLine + "The archive could not be written; the files stay in " + outputPathTextBox.Text;
 
 
                 string strDelUnZipDirPath = string.Empty;
