@@ -149,7 +149,7 @@ namespace QuadeRio
                         // strPath is the file path with the root and the backslash after it
                         // removed; a root such as C:\ already ends in that backslash. The loop
                         // below consumes it one folder segment at a time.
-                        string strPath = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith(@"\") ? pos : pos + 1);
+                        string strPath = GetPathBelowRoot(srcMboxFiles[i].ToString(), pos);
 
                         iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (iIndex != -1)
@@ -657,7 +657,7 @@ namespace QuadeRio
 
                         // strRelativePath is the file path with the root and the backslash after
                         // it dropped, as in the directory export.
-                        string strRelativePath = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith(@"\") ? pos : pos + 1);
+                        string strRelativePath = GetPathBelowRoot(srcMboxFiles[i].ToString(), pos);
                         int n = strRelativePath.LastIndexOf(@"\");
                         if (n != -1)
                         {
@@ -804,7 +804,7 @@ namespace QuadeRio
                             storeFolder = personalStorage.CreatePredefinedFolder("Notes Directory", Aspose.Email.Storage.Pst.StandardIpmFolder.Inbox);
 
                         // strPath is again the file path minus the root and the backslash after it.
-                        string strPath = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith(@"\") ? pos : pos + 1);
+                        string strPath = GetPathBelowRoot(srcMboxFiles[i].ToString(), pos);
 
                         iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (iIndex != -1)

@@ -158,7 +158,7 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-                            string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
+                            string strSubFolder = GetPathBelowRoot(srcMboxFiles[i].ToString(), iSourceLength);
 							// The relative path is whatever follows the source root and one
 							// separator, which a root such as C:\ already ends in. For
 							// D:\Data\Mail\Work\Old\x.mbox with a root length of 12
@@ -406,7 +406,7 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-                            string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
+                            string strSubFolder = GetPathBelowRoot(srcMboxFiles[i].ToString(), iSourceLength);
 							// Walks the relative path one folder at a time, appending and creating
 							// each missing folder, and stops at the file name.
 							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
@@ -626,7 +626,7 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-                            string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
+                            string strSubFolder = GetPathBelowRoot(srcMboxFiles[i].ToString(), iSourceLength);
 							// The subfolder loop runs only when the source root contains a
 							// backslash, matching the base-folder rule above.
 							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
@@ -843,7 +843,7 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-                            string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
+                            string strSubFolder = GetPathBelowRoot(srcMboxFiles[i].ToString(), iSourceLength);
 							// For D:\Data\Mail\Work\x.mbox and root D:\Data\Mail, the remainder
 							// Work\x.mbox adds one folder, Work, to the base.
 							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
@@ -1088,7 +1088,7 @@ namespace QuadeRio
 							// To Get source path start from root path and
 							// create each of its folders under the target directory.
 							//************************************************
-							string strSubFolder = srcMboxFiles[i].ToString().Substring(strSourceDirectory.EndsWith("\\") ? iSourceLength : iSourceLength+1);
+							string strSubFolder = GetPathBelowRoot(srcMboxFiles[i].ToString(), iSourceLength);
 							// Relative folders are recreated under the base only when the source
 							// root has a backslash.
 							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');

@@ -309,6 +309,12 @@ namespace QuadeRio
       }
       return emlFileName;
     }
+        // The part of a source file's path below the source root, without the backslash between
+        // them; a root such as C:\ already ends in that backslash.
+        private string GetPathBelowRoot(string strFilePath, int nRootLength)
+        {
+            return strFilePath.Substring(strSourceDirectory.EndsWith("\\") ? nRootLength : nRootLength + 1);
+        }
         private string GetDirectoryName(string emlFileName)
         {
             // C:\Mail\a.eml gives C:\Mail; with no backslash, the whole input comes back rather

@@ -88,7 +88,7 @@ namespace QuadeRio
                         }
                         else
                             strFolder = outputPathTextBox.Text;
-                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(strSourceDirectory.EndsWith("\\") ? nSourceDirectoryLength : nSourceDirectoryLength + 1);
+                        string datFirstEntry = GetPathBelowRoot(srcMboxFiles[ctr].ToString(), nSourceDirectoryLength);
                         npos = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (npos != -1)
                         {
@@ -239,7 +239,7 @@ namespace QuadeRio
                         }
                         else
                             strFolder = outputPathTextBox.Text;
-                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(strSourceDirectory.EndsWith("\\") ? nSourceDirectoryLength : nSourceDirectoryLength + 1);
+                        string datFirstEntry = GetPathBelowRoot(srcMboxFiles[ctr].ToString(), nSourceDirectoryLength);
                         npos = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (npos != -1)
                         {
@@ -385,7 +385,7 @@ namespace QuadeRio
                         }
                         else
                             strFolder = outputPathTextBox.Text;
-                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(strSourceDirectory.EndsWith("\\") ? nSourceDirectoryLength : nSourceDirectoryLength + 1);
+                        string datFirstEntry = GetPathBelowRoot(srcMboxFiles[ctr].ToString(), nSourceDirectoryLength);
                         npos = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (npos != -1)
                         {
@@ -527,7 +527,7 @@ namespace QuadeRio
                         }
                         else
                             strFolder = outputPathTextBox.Text;
-                        string datFirstEntry = srcMboxFiles[ctr].ToString().Substring(strSourceDirectory.EndsWith("\\") ? nSourceDirectoryLength : nSourceDirectoryLength + 1);
+                        string datFirstEntry = GetPathBelowRoot(srcMboxFiles[ctr].ToString(), nSourceDirectoryLength);
                         npos = strSourceDirectory.ToString().LastIndexOf('\\');
                         if (npos != -1)
                         {
