@@ -259,19 +259,19 @@ namespace QuadeRio
                             // Maps the format index to its worker method; 2 and 3 share one
                             // method, and so do 6 and 7.
                             if (exportFormat == 2 || exportFormat == 3)
-                                exportThread = new Thread(() => ExportMboxFilesLevel2());
+                                exportThread = new Thread(() => ExportMboxFilesToEml());
                             else if (exportFormat == 1)
-                                exportThread = new Thread(() => ExportMboxFilesLevel1());
+                                exportThread = new Thread(() => ExportMboxFilesToMsg());
                             else if (exportFormat == 4)
-                                exportThread = new Thread(() => ExportMboxFilesLevel5());
+                                exportThread = new Thread(() => ExportMboxFilesToPdf());
                             else if (exportFormat == 5)
                                 exportThread = new Thread(() => ExportMessagesToFolders());
                             else if (exportFormat == 6 || exportFormat == 7)
                                 exportThread = new Thread(() => ExportMessagesToDirectories());
                             else if (exportFormat == 8)
-                                exportThread = new Thread(() => ExportMboxFilesLevel6());
+                                exportThread = new Thread(() => ExportMboxFilesToTxt());
                             else if (exportFormat == 9)
-                                exportThread = new Thread(() => ExportMboxFilesToWordLevel7());
+                                exportThread = new Thread(() => ExportMboxFilesToDoc());
                             else if (exportFormat == 10)
                                 exportThread = new Thread(() => ExportMessagesViaWord());
                             else if (exportFormat == 13)

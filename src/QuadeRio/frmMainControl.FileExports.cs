@@ -2,8 +2,8 @@
  * Converts every path in srcMboxFiles, one at a time. For each path it works out a source root,
  * recreates the folders between that root and the file under the output folder, and passes the
  * resulting target folder and the file to ReadFolderStructure. The five Export methods run the
- * same per-file pipeline and differ in the rootLev value they pass, and
- * ExportMboxFilesToWordLevel7 also opens a UseOffice Word session before the loop and closes it
+ * same per-file pipeline and differ in the saving type they pass, and
+ * ExportMboxFilesToDoc also opens a UseOffice Word session before the loop and closes it
  * after. They share form state: srcMboxFiles, cancelRequested (checked before each file),
  * exchangeDomain, and the strSourceDirectory and currentDirectoryPath fields, which each iteration
  * overwrites. After the loop each shows a completion or cancellation message with the output path,
@@ -21,11 +21,11 @@ namespace QuadeRio
 	public partial class frmMainControl : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Runs the shared pipeline with rootLev 2. A failure on one file is caught by the per-file
+		/// Runs the shared pipeline with the EML saving type. A failure on one file is caught by the per-file
 		/// catch, which adds the file to skippedFiles for the summary, so the remaining files still
 		/// run. An exception outside the loop ends in a plain message box showing its text.
 		/// </summary>
-		private void ExportMboxFilesLevel2()
+		private void ExportMboxFilesToEml()
 		{
 			try
 			{
@@ -36,7 +36,7 @@ namespace QuadeRio
 				int nBackSpaceTracker = 0;
 				string strOriginalDirectory = String.Empty;
 
-				int rootLev = 2; // Gets the root level
+				int savingType = (int)SaveType.EML;
 
 				// Starts from the current field value and is recomputed whenever
 				// strSourceDirectory is reassigned below. When exchangeDomain is non-empty it
@@ -224,10 +224,10 @@ namespace QuadeRio
 								nBackSpaceTracker = i;
 							}
 
-							// Passes the tracker, rootLev, null, the recreated target folder, the
+							// Passes the tracker, the saving type, null, the recreated target folder, the
 							// full source path and an empty string. This call is the only per-file
 							// work left after the folders are prepared.
-							ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+							ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }
@@ -282,17 +282,17 @@ namespace QuadeRio
 		}
 
 		/// <summary>
-		/// Same per-file pipeline as ExportMboxFilesLevel2, but with rootLev 1 passed to
+		/// Same per-file pipeline as ExportMboxFilesToEml, but with the MSG saving type passed to
 		/// ReadFolderStructure. Here savePath is a local declared just before ResetForm.
 		/// </summary>
-		private void ExportMboxFilesLevel1()
+		private void ExportMboxFilesToMsg()
 		{
 			try
 			{
 				int nBackSpaceTracker = 0;
 				string strOriginalDirectory = String.Empty;
 
-				int rootLev = 1; // Gets the root level
+				int savingType = (int)SaveType.MSG;
 
 				// Seeds the cut position from the source root already held by the form. It only
 				// changes when the per-file step below reassigns strSourceDirectory.
@@ -322,7 +322,7 @@ namespace QuadeRio
 							//**************************************************************
 							try
 							{
-								// Same root rule as ExportMboxFilesLevel2: the text up to lookup
+								// Same root rule as ExportMboxFilesToEml: the text up to lookup
 								// string 503 searched from index 3, otherwise the first three
 								// characters. The result persists in the field after the method
 								// ends.
@@ -461,7 +461,7 @@ namespace QuadeRio
                             // The target folder passed here is the deepest recreated folder for
                             // this file. For a file directly under the source root it is just the
                             // base folder.
-                            ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+                            ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }
@@ -507,17 +507,17 @@ namespace QuadeRio
 		}
 		
 		/// <summary>
-		/// Same per-file pipeline with rootLev 5 passed to ReadFolderStructure. Only the
+		/// Same per-file pipeline with the PDF saving type passed to ReadFolderStructure. Only the
 		/// base-folder concatenation is split differently, and its result is the same.
 		/// </summary>
-		private void ExportMboxFilesLevel5()
+		private void ExportMboxFilesToPdf()
 		{
 			try
 			{
 				int nBackSpaceTracker = 0;
 				string strOriginalDirectory = String.Empty;
 
-				int rootLev = 5; // Gets the root level
+				int savingType = (int)SaveType.PDF;
 
 				// Initial cut length taken from the form's current source root, for runs where
 				// exchangeDomain is non-empty.
@@ -605,8 +605,8 @@ namespace QuadeRio
 								try
 								{
                                     // The output text and the root folder name are joined with a
-                                    // backslash, giving the same base folder as in the Level1 and
-                                    // Level2 variants.
+                                    // backslash, giving the same base folder as in the MSG and
+                                    // EML variants.
                                     strParentTargetDirectory = "" + outputPathTextBox.Text;
 									strParentTargetDirectory = strParentTargetDirectory+'\\'+strTargetDirectory;
 									if(!Directory.Exists(strParentTargetDirectory))
@@ -678,9 +678,9 @@ namespace QuadeRio
 								nBackSpaceTracker = i;
 							}
 							#endregion
-                            // The rootLev of 5 is the only argument value that differs from the
+                            // The PDF saving type is the only argument value that differs from the
                             // other variants' calls.
-                            ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+                            ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }
@@ -726,17 +726,17 @@ namespace QuadeRio
 		}
 
 		/// <summary>
-		/// Same per-file pipeline with rootLev 6 passed to ReadFolderStructure. The structure and
-		/// error handling match ExportMboxFilesLevel5 step for step.
+		/// Same per-file pipeline with the TXT saving type passed to ReadFolderStructure. The structure and
+		/// error handling match ExportMboxFilesToPdf step for step.
 		/// </summary>
-		private void ExportMboxFilesLevel6()
+		private void ExportMboxFilesToTxt()
 		{
 			try
 			{
 				int nBackSpaceTracker = 0;
 				string strOriginalDirectory = String.Empty;
 
-				int rootLev = 6; // Gets the root level
+				int savingType = (int)SaveType.TXT;
 
 				// Starting cut length from the form's current source root, kept for the whole run
 				// when exchangeDomain is non-empty.
@@ -897,8 +897,8 @@ namespace QuadeRio
 							}
 							#endregion
                             // Hands ReadFolderStructure the full source path along with the
-                            // recreated target folder for rootLev 6.
-                            ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+                            // recreated target folder for the TXT saving type.
+                            ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }
@@ -941,11 +941,11 @@ namespace QuadeRio
 		}
 
 		/// <summary>
-		/// Converts with rootLev 7 inside a UseOffice Word session that is opened before the loop
+		/// Converts with the DOC saving type inside a UseOffice Word session that is opened before the loop
 		/// and closed after it. Otherwise it follows the same per-file pipeline as the other
 		/// variants.
 		/// </summary>
-		private void ExportMboxFilesToWordLevel7()
+		private void ExportMboxFilesToDoc()
 		{
 			try
 			{
@@ -987,7 +987,7 @@ namespace QuadeRio
 				int nBackSpaceTracker = 0;
 				string strOriginalDirectory = String.Empty;
 
-				int rootLev = 7; // Gets the root level
+				int savingType = (int)SaveType.DOC;
 
 				string strFirstFolder;
 				int i = 0;
@@ -1140,7 +1140,7 @@ namespace QuadeRio
 							#endregion
 							// The Word session opened above stays open for every file handled in
 							// this loop.
-							ReadFolderStructure(nBackSpaceTracker, rootLev, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+							ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }

@@ -122,7 +122,7 @@ namespace QuadeRio
                         }
                         else
                             MailboxFileCounter = ctr;
-                        ReadFolderStructure(MailboxFileCounter, 8, null, strFolder, srcMboxFiles[ctr].ToString(), "");
+                        ReadFolderStructure(MailboxFileCounter, (int)SaveType.DOCX, null, strFolder, srcMboxFiles[ctr].ToString(), "");
                     }
                     catch { skippedFiles.Add(srcMboxFiles[ctr]); }
                 }
@@ -280,7 +280,7 @@ namespace QuadeRio
                         }
                         else
                             MailboxFileCounter = ctr;
-                        ReadFolderStructure(MailboxFileCounter, 12, null, strFolder, srcMboxFiles[ctr].ToString(), "");
+                        ReadFolderStructure(MailboxFileCounter, (int)SaveType.LIST, null, strFolder, srcMboxFiles[ctr].ToString(), "");
                     }
                     catch { skippedFiles.Add(srcMboxFiles[ctr]); }
                 }
@@ -419,7 +419,7 @@ namespace QuadeRio
                         }
                         else
                             MailboxFileCounter = ctr;
-                        ReadFolderStructure(MailboxFileCounter, 4, null, strFolder, srcMboxFiles[ctr].ToString(), "");
+                        ReadFolderStructure(MailboxFileCounter, (int)SaveType.MBOX, null, strFolder, srcMboxFiles[ctr].ToString(), "");
                     }
                     catch { skippedFiles.Add(srcMboxFiles[ctr]); }
                 }
@@ -563,7 +563,7 @@ namespace QuadeRio
                         }
                         else
                             MailboxFileCounter = ctr;
-                        ReadFolderStructure(MailboxFileCounter, 3, null, strFolder, srcMboxFiles[ctr].ToString(), "");
+                        ReadFolderStructure(MailboxFileCounter, (int)SaveType.MHT, null, strFolder, srcMboxFiles[ctr].ToString(), "");
                     }
                     catch { skippedFiles.Add(srcMboxFiles[ctr]); }
                 }

@@ -473,19 +473,19 @@ namespace QuadeRio
           {
             exportThread = null;
             if (exportFormat == 2 || exportFormat == 3)
-              exportThread = new Thread(new ThreadStart(ExportMboxFilesLevel2));
+              exportThread = new Thread(new ThreadStart(ExportMboxFilesToEml));
             else if (exportFormat == 1)
-              exportThread = new Thread(new ThreadStart(ExportMboxFilesLevel1));
+              exportThread = new Thread(new ThreadStart(ExportMboxFilesToMsg));
             else if (exportFormat == 4)
-              exportThread = new Thread(new ThreadStart(ExportMboxFilesLevel5));
+              exportThread = new Thread(new ThreadStart(ExportMboxFilesToPdf));
             else if (exportFormat == 5)
               exportThread = new Thread(new ThreadStart(ExportMessagesToFolders));
             else if (exportFormat == 6 || exportFormat == 7)
               exportThread = new Thread(new ThreadStart(ExportMessagesToDirectories));
             else if (exportFormat == 8)
-              exportThread = new Thread(new ThreadStart(ExportMboxFilesLevel6));
+              exportThread = new Thread(new ThreadStart(ExportMboxFilesToTxt));
             else if (exportFormat == 9)
-              exportThread = new Thread(new ThreadStart(ExportMboxFilesToWordLevel7));
+              exportThread = new Thread(new ThreadStart(ExportMboxFilesToDoc));
             else if (exportFormat == 10)
               exportThread = new Thread(new ThreadStart(ExportMessagesViaWord));
             if (exportThread != null)

@@ -206,10 +206,10 @@ namespace QuadeRio
                         else
                             iRecCnt = i;
 
-                        // Each file is handed over with its position count, the number 9, no PST
+                        // Each file is handed over with its position count, the LOTUS_NOTES saving type, no PST
                         // folder and the target folder built above; the other export methods pass
-                        // 10, 11 and 0 in this second slot.
-                        ReadFolderStructure(iRecCnt, 9, null, strTarDirPath, srcMboxFiles[i].ToString(), "");
+                        // LOTUS_NOTES_ONLY, EXCHANGE_SERVER and PST.
+                        ReadFolderStructure(iRecCnt, (int)SaveType.LOTUS_NOTES, null, strTarDirPath, srcMboxFiles[i].ToString(), "");
                     }
                     catch { skippedFiles.Add(srcMboxFiles[i]); }
                 }
@@ -495,9 +495,9 @@ namespace QuadeRio
                             else
                                 iCounter = i;
 
-                            // The file goes over with 10 in the second slot, an empty target
+                            // The file goes over with the LOTUS_NOTES_ONLY saving type, an empty target
                             // directory and the relative folder path as the last argument.
-                            ReadFolderStructure(iCounter, 10, null, "", srcMboxFiles[i].ToString(), strPath);
+                            ReadFolderStructure(iCounter, (int)SaveType.LOTUS_NOTES_ONLY, null, "", srcMboxFiles[i].ToString(), strPath);
                         }
                         catch { skippedFiles.Add(srcMboxFiles[i]); }
                     }
@@ -690,10 +690,10 @@ namespace QuadeRio
                         else
                             iCounter = i;
 
-                        // Uploads pass 11 in the second slot, with empty folder and target
+                        // Uploads pass the EXCHANGE_SERVER saving type, with empty folder and target
                         // arguments; currentFolderName and exchangeFolder are the form fields set
                         // above for this file and this run.
-                        ReadFolderStructure(iCounter, 11, null, "", srcMboxFiles[i].ToString(), "");
+                        ReadFolderStructure(iCounter, (int)SaveType.EXCHANGE_SERVER, null, "", srcMboxFiles[i].ToString(), "");
                     }
                     catch { skippedFiles.Add(srcMboxFiles[i]); }
                 }
@@ -864,9 +864,9 @@ namespace QuadeRio
                         else
                             iCounter = i;
 
-                        // storeFolder, the deepest folder reached, is passed with 0 in the second
-                        // slot.
-                        ReadFolderStructure(iCounter, 0, storeFolder, "", srcMboxFiles[i].ToString(), "");
+                        // storeFolder, the deepest folder reached, is passed with the PST saving
+                        // type.
+                        ReadFolderStructure(iCounter, (int)SaveType.PST, storeFolder, "", srcMboxFiles[i].ToString(), "");
                     }
                     catch { skippedFiles.Add(srcMboxFiles[i]); }
                 }
