@@ -50,7 +50,7 @@ namespace QuadeRio.Tests
             TreeNode node = new TreeNode("mail") { Tag = folder };
             tree.Nodes[0].Nodes.Add(node);
             tree.SelectedNode = node;
-            Assert.IsTrue(Dialogs.Until(() => !Control<Thread>("workThread_0").IsAlive));
+            Assert.IsTrue(Dialogs.Until(() => !Control<Thread>("readThread").IsAlive));
             return node;
         }
 

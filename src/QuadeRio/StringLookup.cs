@@ -16,10 +16,5 @@ namespace Bootstrap
         {
             return Get(id);
         }
-
-        public static string c7784b5f713f648817c9d379b17c56a22(int id)
-        {
-            return Get(id);
-        }
     }
 }

@@ -25,10 +25,10 @@ namespace QuadeRio
         bool blDemo = false;
         bool blProfessionalEd = false;
         Thread workThread;
-        Thread workThread_0;
+        Thread readThread;
         MailMessage eMessage;
         MapiMessage messageMsg;
-        string Src_File_Name;
+        string selectedFolderPath;
         int addedItemCount = 0;
         TreeNode rootNode;
 
@@ -151,7 +151,7 @@ namespace QuadeRio
         {
             DirectoryInfo[] array = dir.GetDirectories();
             TreeNode child = new TreeNode(dir.Name, 2, 2);
-            child.Tag = (object)parent.Tag + @"\" + dir.Name;
+            child.Tag = parent.Tag + @"\" + dir.Name;
 
             int num = parent.Nodes.Add(child);
 
@@ -363,14 +363,14 @@ namespace QuadeRio
                     return;
                 }
 
-                if ((workThread_0 != null) && workThread_0.IsAlive)
+                if ((readThread != null) && readThread.IsAlive)
                 {
-                    workThread_0.Suspend();
+                    readThread.Suspend();
                     result = "Please wait for processing all the file in the current directory";
                     buttons = MessageBoxButtons.OK;
                     DialogResult btnResult = MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Hand);
 
-                    workThread_0.Resume();
+                    readThread.Resume();
 
                     return;
                 }
@@ -761,7 +761,7 @@ namespace QuadeRio
             // 
             this.messagesMenuItem1.Name = StringLookup.Get(10793);
             this.messagesMenuItem1.Size = new System.Drawing.Size(67, 22);
-            this.messagesMenuItem1.Click += new System.EventHandler(this.ChecKAll);
+            this.messagesMenuItem1.Click += new System.EventHandler(this.CheckAll);
             // 
             // messagesMenuItem2
             // 
@@ -1432,9 +1432,9 @@ namespace QuadeRio
             {
                 int Selindex = listView1.Items.IndexOf(listView1.SelectedItems[0]);
                 ListViewItem ListV = listView1.Items[Selindex];
-                string strLCell_5 = ListV.SubItems[1].Text;
+                string strMessageNumber = ListV.SubItems[1].Text;
 
-                int messageNumber = Convert.ToInt32(strLCell_5);
+                int messageNumber = Convert.ToInt32(strMessageNumber);
 
                 if ((messageNumber - 1) >= 0)
                 {
@@ -1486,9 +1486,9 @@ namespace QuadeRio
             {
                 int Selindex = listView1.Items.IndexOf(listView1.SelectedItems[0]);
                 ListViewItem ListV = listView1.Items[Selindex];
-                string strLCell_5 = ListV.SubItems[1].Text;
+                string strMessageNumber = ListV.SubItems[1].Text;
 
-                int messageNumber = Convert.ToInt32(strLCell_5);
+                int messageNumber = Convert.ToInt32(strMessageNumber);
 
                 if ((messageNumber - 1) >= 0)
                 {
@@ -1635,7 +1635,7 @@ namespace QuadeRio
 
                 string[] files = System.IO.Directory.GetFiles(strPickedEntPath, "*.mbox", SearchOption.TopDirectoryOnly);
 
-                for (int tes = 0; tes < files.Length; tes++)
+                for (int i = 0; i < files.Length; i++)
                 {
                     try
                     {
@@ -1646,7 +1646,7 @@ namespace QuadeRio
                             break;
                         }
 
-                        eMessage = MailMessage.Load(files[tes]);
+                        eMessage = MailMessage.Load(files[i]);
                         messageMsg = MapiMessage.FromMailMessage(eMessage);
 
                         listViewItemObj = new ListViewItem();
@@ -1670,7 +1670,7 @@ namespace QuadeRio
                             addedItemCount = addedItemCount + 1;
                         }));
 
-                        ListCurrentFiles.Add(files[tes]);
+                        ListCurrentFiles.Add(files[i]);
                     }//(Try)
                     catch
                     {
@@ -1719,9 +1719,9 @@ namespace QuadeRio
 
                     int Selindex = listView1.Items.IndexOf(listView1.SelectedItems[0]);
                     ListViewItem ListV = listView1.Items[Selindex];
-                    string strLCell_5 = ListV.SubItems[1].Text;
+                    string strMessageNumber = ListV.SubItems[1].Text;
 
-                    int messageNumber = Convert.ToInt32(strLCell_5);
+                    int messageNumber = Convert.ToInt32(strMessageNumber);
 
                     if ((messageNumber - 1) >= 0)
                     {
@@ -1796,7 +1796,7 @@ namespace QuadeRio
         }
 
         // <<<<<< Check all SUB_NODES >>>>>>>
-        private void ChecKAll(object sender, EventArgs e)
+        private void CheckAll(object sender, EventArgs e)
         {
             ListViewItem item;
 
@@ -2020,13 +2020,13 @@ namespace QuadeRio
                     return;
                 }
 
-                if ((workThread_0 != null) && workThread_0.IsAlive)
+                if ((readThread != null) && readThread.IsAlive)
                 {
-                    workThread_0.Suspend();
+                    readThread.Suspend();
                     result = "Please wait for processing all the file in the current directory";
                     buttons = MessageBoxButtons.OK;
                     MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Hand);
-                    workThread_0.Resume();
+                    readThread.Resume();
                     return;
                 }
 
@@ -2155,11 +2155,11 @@ namespace QuadeRio
             {
                 if (e != null)
                 {
-                    if (workThread_0 != null)
+                    if (readThread != null)
 
-                        if (workThread_0.IsAlive)
+                        if (readThread.IsAlive)
                         {
-                            workThread_0.Suspend();
+                            readThread.Suspend();
 
                             string result = "New selection in the list - will discard the current process.\n Do you wish to continue to move to new selection and discard previous process ?";
 
@@ -2169,27 +2169,27 @@ namespace QuadeRio
 
                             if (btnResult == DialogResult.Yes)
 	                        {
-                                workThread_0.Resume();
-                                workThread_0.Abort();
+                                readThread.Resume();
+                                readThread.Abort();
 
                             }
                            else
                             {
-                                workThread_0.Resume();
+                                readThread.Resume();
                                 return;
                             }    
                        }
 
                         ListCurrentFiles.Clear();
-                        Src_File_Name = e.Node.Tag.ToString();
+                        selectedFolderPath = e.Node.Tag.ToString();
 
                         btnStop.Enabled = true;
 
-                        workThread_0 = new Thread(new ThreadStart(delegate()
+                        readThread = new Thread(new ThreadStart(delegate()
                         {
-                            ReadFromMbox(Src_File_Name);
+                            ReadFromMbox(selectedFolderPath);
                         }));
-                        workThread_0.Start();                   
+                        readThread.Start();                   
                 }
             }//(try)
             catch (Exception erx)
@@ -2302,8 +2302,8 @@ namespace QuadeRio
         // ASK TO STOP READING THE CURRENT FOLDER ==============================
         private void btnStop_Click(object sender, EventArgs e)
         {
-            if (workThread_0 != null)
-                workThread_0.Suspend();
+            if (readThread != null)
+                readThread.Suspend();
 
             string result = StringLookup.Get(7169);
             MessageBoxButtons buttons = MessageBoxButtons.YesNo;
@@ -2314,8 +2314,8 @@ namespace QuadeRio
             else
                 sessionCancelled = false;
 
-            if (workThread_0 != null)
-                workThread_0.Resume();
+            if (readThread != null)
+                readThread.Resume();
         }
 
         private void Wizard_FormClosing(object sender, FormClosingEventArgs e)

@@ -303,8 +303,8 @@ namespace QuadeRio
                                 // with a fixed index, followed by a month-and-day suffix. That
                                 // path with a trailing separator is passed to CreateDirectory and
                                 // becomes the worker's target.
-                                mboxFilePath = exportFileName + "\\" + Bootstrap.StringLookup.c7784b5f713f648817c9d379b17c56a22(7911) + stTimestamp;
-                                mboxFilePath = exportFileName + "\\" + Bootstrap.StringLookup.c7784b5f713f648817c9d379b17c56a22(7911) + stTimestamp + "\\";
+                                mboxFilePath = exportFileName + "\\" + Bootstrap.StringLookup.GetString(7911) + stTimestamp;
+                                mboxFilePath = exportFileName + "\\" + Bootstrap.StringLookup.GetString(7911) + stTimestamp + "\\";
                                 DirectoryInfo di = Directory.CreateDirectory(mboxFilePath);
                                 outputPathTextBox.Text = mboxFilePath;
                                 exportThread = new Thread(() => ExportMessagesToMbox());
@@ -547,7 +547,7 @@ namespace QuadeRio
         /// Delegate signatures for calling back onto the UI thread through Invoke;
         /// StartExportDelegate is the one StartExportThread uses.
         /// </summary>
-        public delegate void CloseDelagate();
+        public delegate void CloseDelegate();
         private delegate void StartExportDelegate();
         private delegate void ProgressTotalDelegate(int Total);
         private delegate void ProgressDelegate(int Total);

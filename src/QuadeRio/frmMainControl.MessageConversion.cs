@@ -233,7 +233,7 @@ namespace QuadeRio
                                 }
 
 
-                                string headerSyveTra = string.Empty;
+                                string headerHtml = string.Empty;
                                 string siteXml = string.Empty;
                                 try
                                 {
@@ -243,7 +243,7 @@ namespace QuadeRio
                                 {
                                 }
 
-                                headerSyveTra = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
+                                headerHtml = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
                                                    "<TBODY>" +
                                                    "<TR><TD width='15%'></TD><TD width='85%'></TD>" +
                                                    "</TR>" +
@@ -253,7 +253,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (msgLoaded.Date.ToString().Length > 0)
-                                        headerSyveTra += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
+                                        headerHtml += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
                                         "</TR>";
                                 }
                                 catch
@@ -262,8 +262,8 @@ namespace QuadeRio
 
                                 try
                                 {
-                                    if (((object)msgLoaded.From).ToString().Length > 0)
-                                        headerSyveTra += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + ((object)msgLoaded.From).ToString() + "</TD>" +
+                                    if (msgLoaded.From.ToString().Length > 0)
+                                        headerHtml += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + msgLoaded.From.ToString() + "</TD>" +
                                         "</TR>";
                                 }
                                 catch
@@ -272,8 +272,8 @@ namespace QuadeRio
 
                                 try
                                 {
-                                    if (((object)msgLoaded.To).ToString().Length > 0)
-                                        headerSyveTra += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + ((object)msgLoaded.To).ToString() + "</TD>" +
+                                    if (msgLoaded.To.ToString().Length > 0)
+                                        headerHtml += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + msgLoaded.To.ToString() + "</TD>" +
                                         "</TR>";
                                 }
                                 catch
@@ -283,7 +283,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (msgLoaded.CC.Count > 0)
-                                        headerSyveTra += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + ((object)msgLoaded.CC).ToString() + "</TD>" +
+                                        headerHtml += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + msgLoaded.CC.ToString() + "</TD>" +
                                         "</TR>";
                                 }
                                 catch
@@ -293,7 +293,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (msgLoaded.Bcc.Count > 0)
-                                        headerSyveTra += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + ((object)msgLoaded.Bcc).ToString() + 
+                                        headerHtml += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + msgLoaded.Bcc.ToString() + 
                                         "</TD>" + "</TR>";
                                 }
                                 catch
@@ -303,7 +303,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (msgLoaded.Subject.ToString().Length > 0)
-                                        headerSyveTra += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                        headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
                                         "</TR>";
                                 }
                                 catch
@@ -311,16 +311,16 @@ namespace QuadeRio
                                 }
 
                                 if (attachment2.Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
+                                    headerHtml += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
 
-                                headerSyveTra += "</TBODY>" +
+                                headerHtml += "</TBODY>" +
                                 "</TABLE>" + "<P><BR>";
 
-                                headerSyveTra += System.Text.Encoding.UTF8.GetString(fileData);
+                                headerHtml += System.Text.Encoding.UTF8.GetString(fileData);
 
-                                headerSyveTra += "</BODY></HTML>";
+                                headerHtml += "</BODY></HTML>";
 
-                                File.WriteAllBytes(path, System.Text.Encoding.UTF8.GetBytes(headerSyveTra));
+                                File.WriteAllBytes(path, System.Text.Encoding.UTF8.GetBytes(headerHtml));
                             }
                             catch
                             {
@@ -408,7 +408,7 @@ namespace QuadeRio
                             }
 
 
-                            string headerSyveTra = string.Empty;
+                            string headerHtml = string.Empty;
                             string siteXml = string.Empty;
                             try
                             {
@@ -418,7 +418,7 @@ namespace QuadeRio
                             {
                             }
 
-                            headerSyveTra = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
+                            headerHtml = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
                                                "<TBODY>" +
                                                "<TR><TD width='15%'></TD><TD width='85%'></TD>" +
                                                "</TR>" +
@@ -428,7 +428,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.Date.ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -437,8 +437,8 @@ namespace QuadeRio
 
                             try
                             {
-                                if (((object)msgLoaded.From).ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + ((object)msgLoaded.From).ToString() + "</TD>" +
+                                if (msgLoaded.From.ToString().Length > 0)
+                                    headerHtml += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + msgLoaded.From.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -447,8 +447,8 @@ namespace QuadeRio
 
                             try
                             {
-                                if (((object)msgLoaded.To).ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + ((object)msgLoaded.To).ToString() + "</TD>" +
+                                if (msgLoaded.To.ToString().Length > 0)
+                                    headerHtml += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + msgLoaded.To.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -458,7 +458,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.CC.Count > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + ((object)msgLoaded.CC).ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + msgLoaded.CC.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -468,7 +468,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.Bcc.Count > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + ((object)msgLoaded.Bcc).ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + msgLoaded.Bcc.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -478,7 +478,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.Subject.ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -486,16 +486,16 @@ namespace QuadeRio
                             }
 
                             if (attachment2.Length > 0)
-                                headerSyveTra += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
+                                headerHtml += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
 
-                            headerSyveTra += "</TBODY>" +
+                            headerHtml += "</TBODY>" +
                             "</TABLE>" + "<P><BR>";
 
-                            headerSyveTra += System.Text.Encoding.UTF8.GetString(fileData);
+                            headerHtml += System.Text.Encoding.UTF8.GetString(fileData);
 
-                            headerSyveTra += "</BODY></HTML>";
+                            headerHtml += "</BODY></HTML>";
 
-                            File.WriteAllBytes(strFile, System.Text.Encoding.UTF8.GetBytes(headerSyveTra));
+                            File.WriteAllBytes(strFile, System.Text.Encoding.UTF8.GetBytes(headerHtml));
                             string strFilePDF = string.Empty;
                             string strIndexValue = string.Empty;
 
@@ -718,7 +718,7 @@ namespace QuadeRio
                                 }
                             }
 
-                            string headerSyveTra = string.Empty;
+                            string headerHtml = string.Empty;
                             string siteXml = string.Empty;
                             try
                             {
@@ -728,7 +728,7 @@ namespace QuadeRio
                             {
                             }
 
-                            headerSyveTra = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
+                            headerHtml = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
                                                "<TBODY>" +
                                                "<TR><TD width='15%'></TD><TD width='85%'></TD>" +
                                                "</TR>" +
@@ -738,7 +738,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.Date.ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -747,8 +747,8 @@ namespace QuadeRio
 
                             try
                             {
-                                if (((object)msgLoaded.From).ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + ((object)msgLoaded.From).ToString() + "</TD>" +
+                                if (msgLoaded.From.ToString().Length > 0)
+                                    headerHtml += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + msgLoaded.From.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -757,8 +757,8 @@ namespace QuadeRio
 
                             try
                             {
-                                if (((object)msgLoaded.To).ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + ((object)msgLoaded.To).ToString() + "</TD>" +
+                                if (msgLoaded.To.ToString().Length > 0)
+                                    headerHtml += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + msgLoaded.To.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -768,7 +768,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.CC.Count > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + ((object)msgLoaded.CC).ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + msgLoaded.CC.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -778,7 +778,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.Bcc.Count > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + ((object)msgLoaded.Bcc).ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + msgLoaded.Bcc.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -789,7 +789,7 @@ namespace QuadeRio
                             {
                                 if (msgLoaded.Subject.ToString().Length > 0)
                                 {
-                                    headerSyveTra += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
                                     "</TR>";
                                 }
                             }
@@ -798,18 +798,18 @@ namespace QuadeRio
                             }
 
                             if (attachment2.Length > 0)
-                                headerSyveTra += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
+                                headerHtml += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
 
-                            headerSyveTra += "</TBODY>" +
+                            headerHtml += "</TBODY>" +
                             "</TABLE>" + "<P><BR>";
 
-                            headerSyveTra += System.Text.Encoding.UTF8.GetString(fileData);
+                            headerHtml += System.Text.Encoding.UTF8.GetString(fileData);
 
-                            headerSyveTra += "</BODY></HTML>";
+                            headerHtml += "</BODY></HTML>";
 
-                            msgLoaded.HtmlBody = headerSyveTra; 
+                            msgLoaded.HtmlBody = headerHtml; 
 
-                            File.WriteAllBytes(strFile, System.Text.Encoding.UTF8.GetBytes(headerSyveTra));
+                            File.WriteAllBytes(strFile, System.Text.Encoding.UTF8.GetBytes(headerHtml));
                             
                             string strFileTXT = string.Empty;
                             string strIndexValueTXT = string.Empty;
@@ -917,7 +917,7 @@ namespace QuadeRio
                             }
 
 
-                            string headerSyveTra = string.Empty;
+                            string headerHtml = string.Empty;
                             string siteXml = string.Empty;
                             try
                             {
@@ -927,7 +927,7 @@ namespace QuadeRio
                             {
                             }
 
-                            headerSyveTra = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
+                            headerHtml = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
                                                "<TBODY>" +
                                                "<TR><TD width='15%'></TD><TD width='85%'></TD>" +
                                                "</TR>" +
@@ -937,7 +937,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.Date.ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -946,8 +946,8 @@ namespace QuadeRio
 
                             try
                             {
-                                if (((object)msgLoaded.From).ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + ((object)msgLoaded.From).ToString() + "</TD>" +
+                                if (msgLoaded.From.ToString().Length > 0)
+                                    headerHtml += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + msgLoaded.From.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -956,8 +956,8 @@ namespace QuadeRio
 
                             try
                             {
-                                if (((object)msgLoaded.To).ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + ((object)msgLoaded.To).ToString() + "</TD>" +
+                                if (msgLoaded.To.ToString().Length > 0)
+                                    headerHtml += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + msgLoaded.To.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -967,7 +967,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.CC.Count > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + ((object)msgLoaded.CC).ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + msgLoaded.CC.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -977,7 +977,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.Bcc.Count > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + ((object)msgLoaded.Bcc).ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + msgLoaded.Bcc.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -988,7 +988,7 @@ namespace QuadeRio
                             {
                                 if (msgLoaded.Subject.ToString().Length > 0)
                                 {
-                                    headerSyveTra += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
                                     "</TR>";
                                 }
                             }
@@ -998,18 +998,18 @@ namespace QuadeRio
 
 
                             if (attachment2.Length > 0)
-                                headerSyveTra += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
+                                headerHtml += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
 
-                            headerSyveTra += "</TBODY>" +
+                            headerHtml += "</TBODY>" +
                             "</TABLE>" + "<P><BR>";
 
-                            headerSyveTra += System.Text.Encoding.UTF8.GetString(fileData);
+                            headerHtml += System.Text.Encoding.UTF8.GetString(fileData);
 
-                            headerSyveTra += "</BODY></HTML>";
+                            headerHtml += "</BODY></HTML>";
 
-                            msgLoaded.HtmlBody = headerSyveTra;
+                            msgLoaded.HtmlBody = headerHtml;
 
-                            File.WriteAllBytes(strFile, System.Text.Encoding.UTF8.GetBytes(headerSyveTra));
+                            File.WriteAllBytes(strFile, System.Text.Encoding.UTF8.GetBytes(headerHtml));
 
                             //Word Saving
                             string strFileWord = string.Empty;
@@ -1114,7 +1114,7 @@ namespace QuadeRio
 
                             }
                             
-                            string headerSyveTra = string.Empty;
+                            string headerHtml = string.Empty;
                             string siteXml = string.Empty;
                             try
                             {
@@ -1124,7 +1124,7 @@ namespace QuadeRio
                             {
                             }
 
-                            headerSyveTra = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
+                            headerHtml = "<TABLE class='tm_body' style=\"FONT-SIZE: 8pt; FONT-FAMILY: Tahoma; table-layout:fixed; WORD-WRAP: break-word\" cellSpacing=0 cellPadding=2 align=left border=0 width=\"100%\"> " +
                                                "<TBODY>" +
                                                "<TR><TD width='15%'></TD><TD width='85%'></TD>" +
                                                "</TR>" +
@@ -1134,7 +1134,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.Date.ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Date</B></TD><TD noWrap>" + msgLoaded.Date.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -1143,8 +1143,8 @@ namespace QuadeRio
 
                             try
                             {
-                                if (((object)msgLoaded.From).ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + ((object)msgLoaded.From).ToString() + "</TD>" +
+                                if (msgLoaded.From.ToString().Length > 0)
+                                    headerHtml += "<TR><TD noWrap><B>From</B></TD><TD noWrap>" + msgLoaded.From.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -1153,8 +1153,8 @@ namespace QuadeRio
 
                             try
                             {
-                                if (((object)msgLoaded.To).ToString().Length > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + ((object)msgLoaded.To).ToString() + "</TD>" +
+                                if (msgLoaded.To.ToString().Length > 0)
+                                    headerHtml += "<TR><TD noWrap><B>To</B></TD><TD noWrap>" + msgLoaded.To.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -1164,7 +1164,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.CC.Count > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + ((object)msgLoaded.CC).ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>CC</B></TD><TD noWrap>" + msgLoaded.CC.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -1174,7 +1174,7 @@ namespace QuadeRio
                             try
                             {
                                 if (msgLoaded.Bcc.Count > 0)
-                                    headerSyveTra += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + ((object)msgLoaded.Bcc).ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Bcc</B></TD><TD noWrap>" + msgLoaded.Bcc.ToString() + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -1185,7 +1185,7 @@ namespace QuadeRio
                             {
                                 if (msgLoaded.Subject.ToString().Length > 0)
                                 {
-                                    headerSyveTra += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
                                     "</TR>";
                                 }
                             }
@@ -1195,18 +1195,18 @@ namespace QuadeRio
 
 
                             if (attachment2.Length > 0)
-                                headerSyveTra += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
+                                headerHtml += "<TR><TD noWrap><B>Attached</B></TD><TD noWrap>" + attachment2.ToString() + "</TD>" + "</TR>";
 
-                            headerSyveTra += "</TBODY>" +
+                            headerHtml += "</TBODY>" +
                             "</TABLE>" + "<P><BR>";
 
-                            headerSyveTra += System.Text.Encoding.UTF8.GetString(fileData);
+                            headerHtml += System.Text.Encoding.UTF8.GetString(fileData);
 
-                            headerSyveTra += "</BODY></HTML>";
+                            headerHtml += "</BODY></HTML>";
 
-                            msgLoaded.HtmlBody = headerSyveTra;
+                            msgLoaded.HtmlBody = headerHtml;
 
-                            File.WriteAllBytes(strFile, System.Text.Encoding.UTF8.GetBytes(headerSyveTra));
+                            File.WriteAllBytes(strFile, System.Text.Encoding.UTF8.GetBytes(headerHtml));
 
                             //Word Saving
                             string strFileWord = string.Empty;
