@@ -129,7 +129,7 @@ namespace QuadeRio
         // ABOUT ===============================================================
         private void MenuItem_About_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.DialogResult result = new About().ShowDialog();
+            new About().ShowDialog();
         }
 
         // GET MY DESKTOP ======================================================
@@ -153,7 +153,7 @@ namespace QuadeRio
             TreeNode child = new TreeNode(dir.Name, 2, 2);
             child.Tag = parent.Tag + @"\" + dir.Name;
 
-            int num = parent.Nodes.Add(child);
+            parent.Nodes.Add(child);
 
             if (array.Length == 0)
             {
@@ -209,9 +209,9 @@ namespace QuadeRio
                 msgNode.Tag = strFolderDir;
                 TreeNode texNode = msgNode;
                 texNode.Text = strFolderDir;
-                TreeNode child = texNode.Nodes.Add("");
+                texNode.Nodes.Add("");
 
-                int num = rootNode.Nodes.Add(texNode);
+                rootNode.Nodes.Add(texNode);
             }
             else
             {
@@ -250,10 +250,10 @@ namespace QuadeRio
                     {
                         driveNode.Text = Drive.Name + Drive.VolumeLabel;
 
-                        TreeNode placeholder = driveNode.Nodes.Add("");
+                        driveNode.Nodes.Add("");
                     }
 
-                    int num = rootNode.Nodes.Add(driveNode);
+                    rootNode.Nodes.Add(driveNode);
                 }
             }
             this.Invoke(new MethodInvoker(AddRootNode2TreeView));
@@ -368,7 +368,7 @@ namespace QuadeRio
                     readThread.Suspend();
                     result = "Please wait for processing all the file in the current directory";
                     buttons = MessageBoxButtons.OK;
-                    DialogResult btnResult = MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Hand);
+                    MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Hand);
 
                     readThread.Resume();
 
@@ -382,7 +382,7 @@ namespace QuadeRio
                     result = "Kindly select atleast one top level file in any folder/directory to proceed with Conversions";
                     buttons = MessageBoxButtons.OK;
 
-                    DialogResult btnResult = MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                     return;
                 }
 
@@ -402,10 +402,10 @@ namespace QuadeRio
 
                 for (int i = 0; i < ListSelectedPath.Count; i++)
                 {
-                    int ret = frm.srcMboxFiles.Add(ListSelectedPath[i].ToString());
+                    frm.srcMboxFiles.Add(ListSelectedPath[i].ToString());
                 }
 
-                DialogResult frm_result = frm.ShowDialog();
+                frm.ShowDialog();
             }
             catch (Exception ex)
             {
@@ -1450,7 +1450,7 @@ namespace QuadeRio
                         folderPath = folderPath + "\\emailAttachments_" + villDate + "\\";
                         if (!Directory.Exists(folderPath))
                         {
-                            DirectoryInfo di = Directory.CreateDirectory(folderPath);
+                            Directory.CreateDirectory(folderPath);
                         }
                         foreach (MapiAttachment attachment in mapiMessage.Attachments)
                         {
@@ -1504,7 +1504,7 @@ namespace QuadeRio
                         folderPath = folderPath + "\\emailAttachments_" + currTime + "\\";
                         if (!Directory.Exists(folderPath))
                         {
-                            DirectoryInfo di = Directory.CreateDirectory(folderPath);
+                            Directory.CreateDirectory(folderPath);
                         }
                         foreach (MapiAttachment attachment in mapiMessage.Attachments)
                         {
@@ -1597,7 +1597,7 @@ namespace QuadeRio
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process webProcess = Process.Start(StringLookup.Get(13581));
+            Process.Start(StringLookup.Get(13581));
         }
 
         // RESET THE STOP BUTTON AFTER READING ===============================
@@ -1659,10 +1659,10 @@ namespace QuadeRio
                         messageCnt++;
 
                         listViewItemObj.SubItems.Add(messageCnt.ToString());
-                        var strDateDelMessage = listViewItemObj.SubItems.Add(messageMsg.DeliveryTime.ToLongDateString() + StringLookup.Get(433) + messageMsg.DeliveryTime.ToLongTimeString());
-                        var emailAdd = listViewItemObj.SubItems.Add(messageMsg.SenderEmailAddress);
+                        listViewItemObj.SubItems.Add(messageMsg.DeliveryTime.ToLongDateString() + StringLookup.Get(433) + messageMsg.DeliveryTime.ToLongTimeString());
+                        listViewItemObj.SubItems.Add(messageMsg.SenderEmailAddress);
                         listViewItemObj.SubItems.Add(messageMsg.DisplayTo);
-                        var strSubject = listViewItemObj.SubItems.Add(messageMsg.Subject);
+                        listViewItemObj.SubItems.Add(messageMsg.Subject);
 
                         this.Invoke(new MethodInvoker(delegate()
                         {
@@ -1703,7 +1703,7 @@ namespace QuadeRio
         {
             if (listView1.SelectedItems.Count <= 0)
             {
-                DialogResult btnResult = MessageBox.Show(StringLookup.Get(13661));
+                MessageBox.Show(StringLookup.Get(13661));
             }
         }
 
@@ -1923,7 +1923,7 @@ namespace QuadeRio
 
         private void Website_Click(object sender, EventArgs e)
         {
-            Process websiteProcess = Process.Start(StringLookup.Get(13979));
+            Process.Start(StringLookup.Get(13979));
         }
 
         private void RootFolder_TreeViewSelectDirectory_Click(object sender, EventArgs e)
@@ -2016,7 +2016,7 @@ namespace QuadeRio
                 {
                     result = "Only Devices which contain Files can be selected. Please use a root drive as source, not a folder.";
                     buttons = MessageBoxButtons.OK;
-                    DialogResult btnResult = MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                     return;
                 }
 
@@ -2036,7 +2036,7 @@ namespace QuadeRio
                 {
                     result = "Kindly select atleast one top level file in any folder/directory to proceed with Conversions";
                     buttons = MessageBoxButtons.OK;
-                    DialogResult btnResult = MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(result, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                     return;
                 }
 
@@ -2059,11 +2059,11 @@ namespace QuadeRio
                 int index = 0;
                 while (index < selectedFiles.Count)
                 {
-                    int added = converter.srcMboxFiles.Add(selectedFiles[index].ToString().Replace(Path.DirectorySeparatorChar, '\\'));
+                    converter.srcMboxFiles.Add(selectedFiles[index].ToString().Replace(Path.DirectorySeparatorChar, '\\'));
                     index++;
                 }
 
-                DialogResult converterResult = converter.ShowDialog();
+                converter.ShowDialog();
             }
             catch (Exception ex)
             {
@@ -2074,7 +2074,7 @@ namespace QuadeRio
         {
             if (treeView1.Nodes.Count <= 0)
             {
-                DialogResult btnResult = MessageBox.Show("Please select atleast one file in folder to browse.");
+                MessageBox.Show("Please select atleast one file in folder to browse.");
                 return;
             }
 
@@ -2086,7 +2086,7 @@ namespace QuadeRio
         {
             if (listView2.SelectedItems.Count <= 0)
             {
-                DialogResult btnResult = MessageBox.Show(StringLookup.Get(13661));
+                MessageBox.Show(StringLookup.Get(13661));
                 return;
             }
 
@@ -2124,7 +2124,7 @@ namespace QuadeRio
                                 subNode.Tag = subDirectory;
                                 if (subDirInfo.GetDirectories().Count() > 0)
                                 {
-                                    TreeNode placeholder = subNode.Nodes.Add((string)null, "", 2, 2);
+                                    subNode.Nodes.Add((string)null, "", 2, 2);
                                 }
                             }
                             catch (UnauthorizedAccessException)
@@ -2348,17 +2348,17 @@ namespace QuadeRio
         {
             if (treeView1.Nodes.Count <= 0)
             {
-                DialogResult btnResult = MessageBox.Show("Please select atleast one file in folder to browse.");
+                MessageBox.Show("Please select atleast one file in folder to browse.");
                 return;
             }
 
-            DialogResult searchResult = new SearchMails(ListCurrentFiles).ShowDialog();
+            new SearchMails(ListCurrentFiles).ShowDialog();
         }
 
         // ADD PATH/FOLDER NODES ================================================
         private void AddRootNode2TreeView()
         {
-            int val = treeView1.Nodes.Add(rootNode);
+            treeView1.Nodes.Add(rootNode);
             treeView1.Nodes[0].Expand();
             treeView1.Nodes[0].Nodes[0].Expand();
         }

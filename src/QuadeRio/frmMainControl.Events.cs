@@ -126,7 +126,7 @@ namespace QuadeRio
                 {
                     string Dmssg = "MS Outlook email signature folder not exits";
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
-                    DialogResult result = MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                     return;
                 }
                 defaultFileName = "FILE";
@@ -160,7 +160,7 @@ namespace QuadeRio
                 {
                     string Dmssg = "user sub folder not found for ms outlook signature";
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
-                    DialogResult result = MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                     return;
                 }
             }
@@ -228,7 +228,7 @@ namespace QuadeRio
                     {
                         string Dmssg = "No Mail Box Present at selected folder";
                         MessageBoxButtons buttons = MessageBoxButtons.OK;
-                        DialogResult result = MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                         return;
                     }
                     // Index 11 does not create exportThread here. backgroundWorker calls
@@ -254,7 +254,7 @@ namespace QuadeRio
                             // folder.
                             if (!Directory.Exists(outputPathTextBox.Text) && exportFormat != 14)
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(outputPathTextBox.Text);
+                                Directory.CreateDirectory(outputPathTextBox.Text);
                             }
                             // Maps the format index to its worker method; 2 and 3 share one
                             // method, and so do 6 and 7.
@@ -283,7 +283,7 @@ namespace QuadeRio
                                 string stTimestamp = DateTime.Now.ToString("MMddyyyyhhmmss");
                                 mailboxName = outputPathTextBox.Text + "\\" + stTimestamp + "_readme" + ".txt";
                                 outputPathTextBox.Text = outputPathTextBox.Text + "\\_output";
-                                DirectoryInfo di = Directory.CreateDirectory(outputPathTextBox.Text);
+                                Directory.CreateDirectory(outputPathTextBox.Text);
                                 exportThread = new Thread(() => ExportToDirectories());
                             }
                             else if (exportFormat == 14)
@@ -295,7 +295,7 @@ namespace QuadeRio
                                 {
                                     string Dmssg = "MS Outlook email signature folder not exits";
                                     MessageBoxButtons buttons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                                 String stTimestamp = DateTime.Now.ToString("MMdd");
@@ -305,7 +305,7 @@ namespace QuadeRio
                                 // becomes the worker's target.
                                 mboxFilePath = exportFileName + "\\" + Bootstrap.StringLookup.GetString(7911) + stTimestamp;
                                 mboxFilePath = exportFileName + "\\" + Bootstrap.StringLookup.GetString(7911) + stTimestamp + "\\";
-                                DirectoryInfo di = Directory.CreateDirectory(mboxFilePath);
+                                Directory.CreateDirectory(mboxFilePath);
                                 outputPathTextBox.Text = mboxFilePath;
                                 exportThread = new Thread(() => ExportMessagesToMbox());
                             }
@@ -352,7 +352,7 @@ namespace QuadeRio
             }
             catch (Exception exInst)
             {
-                DialogResult result = MessageBox.Show(exInst.ToString());
+                MessageBox.Show(exInst.ToString());
             }
 
         }
@@ -454,7 +454,7 @@ namespace QuadeRio
                         {
                             string Dmssg = "Please specify proper  MsExchange Server connection.";
                             MessageBoxButtons buttons = MessageBoxButtons.OK;
-                            DialogResult result = MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                            MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                             ResetForm();
                             return;
                         }
@@ -466,7 +466,7 @@ namespace QuadeRio
                         {
                             string Dmssg = "Please specify proper  MsExchange Server connection.";
                             MessageBoxButtons buttons = MessageBoxButtons.OK;
-                            DialogResult result = MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                            MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                             ResetForm();
                             return;
                         }
@@ -477,7 +477,7 @@ namespace QuadeRio
                 {
                     string Dmssg = "Please Select Proper Office 365 Account Details \r\n" + "Please check the Username and password";
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
-                    DialogResult result = MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                     ResetForm();
                 }
             }
@@ -485,7 +485,7 @@ namespace QuadeRio
             {
                 string Dmssg = "Exception Occured,Please check the Username and password";
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                 ResetForm();
             }
         }

@@ -144,7 +144,7 @@ namespace QuadeRio
 									strParentTargetDirectory = strParentTargetDirectory+strTargetDirectory;
 									if(!Directory.Exists(strParentTargetDirectory))
 									{
-										DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+										Directory.CreateDirectory(strParentTargetDirectory);
 									}
 								}
 								catch{}
@@ -191,7 +191,7 @@ namespace QuadeRio
 										if(!Directory.Exists(strParentTargetDirectory +'\\'+strStr))
 										{
 											strParentTargetDirectory = strParentTargetDirectory+'\\'+strStr;
-											DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+											Directory.CreateDirectory(strParentTargetDirectory);
 										}
 										else
 										{
@@ -248,7 +248,7 @@ namespace QuadeRio
 				// it.
 				ResetForm();
 				string strCaption = strMessageBoxCaption;
-				System.Windows.Forms.DialogResult dialog = TopMostMessageBox.Show(strCompleted, strCaption);
+				TopMostMessageBox.Show(strCompleted, strCaption);
 				
 				// The trial notice follows the summary only when blDemo is set, whether the run
 				// finished or was cancelled.
@@ -263,13 +263,13 @@ namespace QuadeRio
 				// to the outer catch.
 				if(Directory.Exists(savePath))
 				{
-					Process path = Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
+					Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
 				}
 				// Starts whatever GetDirectoryName returns for the trimmed output path, and any
 				// failure is ignored.
 				try
 				{ 
-					Process log = Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
+					Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
 				}
 				catch{}
             }
@@ -277,7 +277,7 @@ namespace QuadeRio
             {
 				// An exception from the summary steps, such as the Process.Start on the output
 				// folder, ends the method here and shows its bare message text.
-				DialogResult dialog = MessageBox.Show(er.Message);
+				MessageBox.Show(er.Message);
             }
 		}
 
@@ -388,7 +388,7 @@ namespace QuadeRio
 									strParentTargetDirectory = strParentTargetDirectory+strTargetDirectory;
 									if(!Directory.Exists(strParentTargetDirectory))
 									{
-										DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+										Directory.CreateDirectory(strParentTargetDirectory);
 									}
 								}
 								catch{}
@@ -427,7 +427,7 @@ namespace QuadeRio
 										if(!Directory.Exists(strParentTargetDirectory +'\\'+strStr))
 										{
 											strParentTargetDirectory = strParentTargetDirectory+'\\'+strStr;
-											DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+											Directory.CreateDirectory(strParentTargetDirectory);
 										}
 										else
 										{
@@ -478,7 +478,7 @@ namespace QuadeRio
 				string savePath = outputPathTextBox.Text;
 				ResetForm();
 				string strCaption = strMessageBoxCaption;
-				System.Windows.Forms.DialogResult dialog = TopMostMessageBox.Show(strCompleted, strCaption);
+				TopMostMessageBox.Show(strCompleted, strCaption);
 				
                 if (blDemo)
                 {
@@ -490,19 +490,19 @@ namespace QuadeRio
 				// exists on disk.
 				if(Directory.Exists(savePath))
 				{
-					Process path = Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
+					Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
 				}
 				try
 				{ 
 					// Launch failures in this last step are swallowed, so they never reach the
 					// outer message box.
-					Process log = Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
+					Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
 				}
 				catch{}
 			}
 			catch(Exception er)
 			{
-				DialogResult dialog = MessageBox.Show(er.Message);
+				MessageBox.Show(er.Message);
 			}
 		}
 		
@@ -611,7 +611,7 @@ namespace QuadeRio
 									strParentTargetDirectory = strParentTargetDirectory+'\\'+strTargetDirectory;
 									if(!Directory.Exists(strParentTargetDirectory))
 									{
-										DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+										Directory.CreateDirectory(strParentTargetDirectory);
 									}
 								}
 								catch{}
@@ -647,7 +647,7 @@ namespace QuadeRio
 										if(!Directory.Exists(strParentTargetDirectory+'\\'+strStr))
 										{
 											strParentTargetDirectory = strParentTargetDirectory+'\\'+strStr;
-											DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+											Directory.CreateDirectory(strParentTargetDirectory);
 										}
 										else
 										{
@@ -697,7 +697,7 @@ namespace QuadeRio
 				string strCaption = strMessageBoxCaption;
 				// The summary box is shown after ResetForm, followed by the trial notice when
 				// blDemo is set.
-				System.Windows.Forms.DialogResult dialog = TopMostMessageBox.Show(strCompleted, strCaption);
+				TopMostMessageBox.Show(strCompleted, strCaption);
 				
                 if (blDemo)
                 {
@@ -709,11 +709,11 @@ namespace QuadeRio
 				// have been shown.
 				if(Directory.Exists(savePath))
 				{
-					Process path = Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
+					Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
 				}
 				try
 				{ 
-					Process log = Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
+					Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
 				}
 				catch{}
 			}
@@ -721,7 +721,7 @@ namespace QuadeRio
 			{
 				// Reports exceptions from outside the per-file loop, for example from the
 				// Process.Start on the output folder.
-				DialogResult dialog = MessageBox.Show(er.Message);
+				MessageBox.Show(er.Message);
 			}
 		}
 
@@ -828,7 +828,7 @@ namespace QuadeRio
 									strParentTargetDirectory = strParentTargetDirectory+'\\'+strTargetDirectory;
 									if(!Directory.Exists(strParentTargetDirectory))
 									{
-										DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+										Directory.CreateDirectory(strParentTargetDirectory);
 									}
 								}
 								catch{}
@@ -865,7 +865,7 @@ namespace QuadeRio
 										if(!Directory.Exists(strParentTargetDirectory+ '\\' +strStr))
 										{
 											strParentTargetDirectory = strParentTargetDirectory+ '\\' +strStr;
-											DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+											Directory.CreateDirectory(strParentTargetDirectory);
 										}
 										else
 										{
@@ -915,7 +915,7 @@ namespace QuadeRio
 				string savePath = outputPathTextBox.Text;
 				ResetForm();
 				string strCaption = strMessageBoxCaption;
-				System.Windows.Forms.DialogResult dialog = TopMostMessageBox.Show(strCompleted, strCaption);
+				TopMostMessageBox.Show(strCompleted, strCaption);
 				
                 if (blDemo)
                 {
@@ -926,17 +926,17 @@ namespace QuadeRio
 				// Starts the lookup 1011 program on savePath only when that folder exists.
 				if(Directory.Exists(savePath))
 				{
-					Process path = Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
+					Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
 				}
 				try
 				{ 
-					Process log = Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
+					Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
 				}
 				catch{}
 			}
 			catch(Exception er)
 			{
-				DialogResult dialog = MessageBox.Show(er.Message);
+				MessageBox.Show(er.Message);
 			}
 		}
 
@@ -1073,7 +1073,7 @@ namespace QuadeRio
 									strParentTargetDirectory = strParentTargetDirectory+'\\'+strTargetDirectory;
 									if(!Directory.Exists(strParentTargetDirectory))
 									{
-										DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+										Directory.CreateDirectory(strParentTargetDirectory);
 									}
 								}
 								catch{}
@@ -1107,7 +1107,7 @@ namespace QuadeRio
 										if(!Directory.Exists(strParentTargetDirectory +'\\'+strStr))
 										{
 											strParentTargetDirectory = strParentTargetDirectory+'\\'+strStr;
-											DirectoryInfo dirSource = Directory.CreateDirectory(strParentTargetDirectory);
+											Directory.CreateDirectory(strParentTargetDirectory);
 										}
 										else
 										{
@@ -1167,7 +1167,7 @@ namespace QuadeRio
 				// has been closed.
 				ResetForm();
 				string strCaption = strMessageBoxCaption;
-				System.Windows.Forms.DialogResult dialog = TopMostMessageBox.Show(strCompleted, strCaption);
+				TopMostMessageBox.Show(strCompleted, strCaption);
 				
 				if (blDemo)
 				{
@@ -1178,11 +1178,11 @@ namespace QuadeRio
 				// The output folder is opened through lookup 1011 only if it exists.
 				if(Directory.Exists(savePath))
 				{
-					Process path = Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
+					Process.Start(Bootstrap.StringLookup.GetString(1011), savePath);
 				}
 				try
 				{ 
-					Process log = Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
+					Process.Start(GetDirectoryName(outputPathTextBox.Text.Trim()));	
 				}
 				catch{}
 			}
@@ -1190,7 +1190,7 @@ namespace QuadeRio
 			{
 				// Exceptions outside the local catches end the run here, shown as their message
 				// text.
-				DialogResult dialog = MessageBox.Show(er.Message);
+				MessageBox.Show(er.Message);
 			}
 		}
 	}

@@ -20,7 +20,7 @@ namespace QuadeRio
                     int nRet = officeConverter.InitWord();
                     if (nRet == 4)
                     { string strShow = SimpleDecoder.DecodeString("<S><F>3530313522275121402F782434</F><F>3530313520593D24264930213623</F><F>3F2B213E255B721F482B704C3F32</F></S>");
-                    System.Windows.Forms.DialogResult dr = TopMostMessageBox.Show(strShow, strMessageBoxCaption);
+                    TopMostMessageBox.Show(strShow, strMessageBoxCaption);
                         return;
                     }
                 }
@@ -139,7 +139,7 @@ namespace QuadeRio
                 msg = msg + Environment.NewLine  +"Output directory is "+ outputPathTextBox.Text.Trim() + getSkippedInfo();
                 string strDestinationDirectory = outputPathTextBox.Text;
                 ResetForm();
-                System.Windows.Forms.DialogResult dr1 = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 if (blDemo)
                 {
                     msg = "*****Demo Version...Only 10 MBOX files converted from 1 Mailbox";
@@ -155,7 +155,7 @@ namespace QuadeRio
             }
             catch (System.Exception exp)
             {
-                System.Windows.Forms.DialogResult dr = System.Windows.Forms.MessageBox.Show(exp.Message);
+                System.Windows.Forms.MessageBox.Show(exp.Message);
             }
         }
 
@@ -224,7 +224,7 @@ namespace QuadeRio
                                 // from an earlier run, is added to.
                                 if (mboxWriter == null || mboxFilePath != outputPathTextBox.Text + '\\' + str1)
                                 {
-                                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strFolder);
+                                    System.IO.Directory.CreateDirectory(strFolder);
                                     mboxFilePath = outputPathTextBox.Text + '\\' + str1;
 
                                     if (mboxWriter != null)
@@ -253,7 +253,7 @@ namespace QuadeRio
                                 {
                                     string strpath = strFolder + '\\' + str2;
                                     strFolder = strFolder + '\\' + str2 + "_Files";
-                                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strFolder);
+                                    System.IO.Directory.CreateDirectory(strFolder);
                                     mboxFilePath = strpath;
                                     if (mboxWriter != null)
                                     {
@@ -302,7 +302,7 @@ namespace QuadeRio
                 if (blDemo)
                 {
                     msg = "*****Demo Version...Only 10 MBOX files converted from 1 Mailbox";
-                    System.Windows.Forms.DialogResult dr = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
                 if (System.IO.Directory.Exists(strFilename))
                     System.Diagnostics.Process.Start("explorer.exe", strFilename);
@@ -399,7 +399,7 @@ namespace QuadeRio
                                 if (!System.IO.Directory.Exists(strFolder + '\\' + str2))
                                 {
                                     strFolder = strFolder + '\\' + str2;
-                                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strFolder);
+                                    System.IO.Directory.CreateDirectory(strFolder);
                                 }
                                 else
                                     strFolder = strFolder + '\\' + str2;
@@ -436,11 +436,11 @@ namespace QuadeRio
                 msg = msg + Environment.NewLine + "Output directory is " + outputPathTextBox.Text.Trim() + getSkippedInfo();
                 string strFilename = outputPathTextBox.Text;
                 ResetForm();
-                System.Windows.Forms.DialogResult dr1 = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 if (blDemo)
                 {
                     msg = "*****Demo Version...Only 10 MBOX files converted from 1 Mailbox";
-                    System.Windows.Forms.DialogResult dr = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
                 if (System.IO.Directory.Exists(strFilename))
                     System.Diagnostics.Process.Start("explorer.exe", strFilename);
@@ -520,7 +520,7 @@ namespace QuadeRio
                                 strFolder = outputPathTextBox.Text + '\\' + strFolder;
                                 if (!System.IO.Directory.Exists(strFolder))
                                 {
-                                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strFolder);
+                                    System.IO.Directory.CreateDirectory(strFolder);
                                 }
                             }
                             catch { }
@@ -579,7 +579,7 @@ namespace QuadeRio
                 if (blDemo)
                 {
                     msg = "*****Demo Version...Only 10 MBOX files converted from 1 Mailbox";
-                    System.Windows.Forms.DialogResult dr = TopMostMessageBox.Show(msg,strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg,strMessageBoxCaption);
                 }
                 if (System.IO.Directory.Exists(filename))
                     System.Diagnostics.Process.Start("explorer.exe", filename);
@@ -591,7 +591,7 @@ namespace QuadeRio
             }
             catch (System.Exception exp)
             {
-                System.Windows.Forms.DialogResult dr = System.Windows.Forms.MessageBox.Show(exp.Message);
+                System.Windows.Forms.MessageBox.Show(exp.Message);
             }
         }
     }

@@ -105,7 +105,7 @@ namespace QuadeRio
                     MailMessage mailMessage1 = msg1;
                     if (iSavingType == (int)SaveType.PST)
                     {
-                        string messageID_Write = folderInfo_Write.AddMessage(msg);
+                        folderInfo_Write.AddMessage(msg);
                     }
                     else if (iSavingType == (int)SaveType.MSG)
                     {
@@ -1433,7 +1433,7 @@ namespace QuadeRio
 
                                             att.Save(lrFile);
 
-                                            int fileAddedToSaveList = savedLrcFilesList.Add(lrFile);
+                                            savedLrcFilesList.Add(lrFile);
 
                                             Domino.NotesEmbeddedObject eo = rtItem.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", lrFile, "Attachment");
                                             

@@ -117,7 +117,7 @@ namespace QuadeRio
         else
         {
           ProgressTotalDelegate GetDel = new ProgressTotalDelegate(UpdateItemStatus);
-          object obj = this.Invoke(GetDel, new object[] { value });
+          this.Invoke(GetDel, new object[] { value });
         }
       }
       catch { }
@@ -208,7 +208,7 @@ namespace QuadeRio
         else
         {
           DetailDelegate GetDel = new DetailDelegate(UpdateStatusMessage);
-          object obj = this.Invoke(GetDel, new object[] { value });
+          this.Invoke(GetDel, new object[] { value });
         }
       }
       catch { }
@@ -288,7 +288,7 @@ namespace QuadeRio
         {
           // The empty argument array matches the parameterless ResetForm.
           CompletionDelegate Del = new CompletionDelegate(ResetForm);
-          object obj = this.Invoke(Del, new object[] { });
+          this.Invoke(Del, new object[] { });
         }
       }
       catch { }
@@ -387,7 +387,7 @@ namespace QuadeRio
         string ts = dtTmp1.ToString("yyyy_MM_dd_HH_mm");
         string path = this.folderBrowserDialog.SelectedPath;
         path = path + "\\SyveTra_3l_" + ts;
-        System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(path);
+        System.IO.Directory.CreateDirectory(path);
 
         this.outputPathTextBox.Text = path;
         // This lookup value sends ToggleExport down the folder-based route.

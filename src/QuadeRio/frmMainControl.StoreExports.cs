@@ -134,7 +134,7 @@ namespace QuadeRio
 
                                 if (!Directory.Exists(strTarDirPath))
                                 {
-                                    DirectoryInfo info = Directory.CreateDirectory(strTarDirPath);
+                                    Directory.CreateDirectory(strTarDirPath);
                                 }
                             }
                             catch { }
@@ -175,7 +175,7 @@ namespace QuadeRio
                                 {
                                     strTarDirPath = strTarDirPath + @"\" + strTempPath;
 
-                                    DirectoryInfo info = Directory.CreateDirectory(strTarDirPath);
+                                    Directory.CreateDirectory(strTarDirPath);
                                 }
                                 else
                                 {
@@ -347,7 +347,7 @@ namespace QuadeRio
             }
             catch (System.Exception ex)
             {
-                DialogResult dr = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -390,7 +390,7 @@ namespace QuadeRio
                     // message and a reset, before any file is touched.
                     strMessage = "There was an error loading Notes classes!\r";
 
-                    DialogResult dr = TopMostMessageBox.Show(strMessage, strMessageBoxCaption, MessageBoxButtons.OK);
+                    TopMostMessageBox.Show(strMessage, strMessageBoxCaption, MessageBoxButtons.OK);
                     ResetForm();
                     return;
                 }
@@ -418,7 +418,7 @@ namespace QuadeRio
                     // stops here with a message and a reset.
                     strMessage = "There was an error creating the new NSF file!\r";
 
-                    DialogResult dr = TopMostMessageBox.Show(strMessage, strMessageBoxCaption, MessageBoxButtons.OK);
+                    TopMostMessageBox.Show(strMessage, strMessageBoxCaption, MessageBoxButtons.OK);
                     ResetForm();
                     return;
                 }
@@ -553,7 +553,7 @@ namespace QuadeRio
                 if (blDemo)
                 {
                     strStatMsg = getDemoInfo();
-                    DialogResult dr = TopMostMessageBox.Show(strStatMsg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(strStatMsg, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(strUnZipDir))
@@ -575,7 +575,7 @@ namespace QuadeRio
             {
                 // Errors outside the guarded steps show their message and reset the form, skipping
                 // the summary.
-                DialogResult dr = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
 
                 ResetForm();
             }
@@ -723,7 +723,7 @@ namespace QuadeRio
             }
             catch (System.Exception ex)
             {
-                DialogResult dr = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
 
                 ResetForm();
             }
@@ -926,7 +926,7 @@ namespace QuadeRio
             {
                 // Errors outside the per-file handling show their message and reset the form; the
                 // summary is skipped.
-                DialogResult dr = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
 
                 ResetForm();
             }

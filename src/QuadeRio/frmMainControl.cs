@@ -205,17 +205,17 @@ namespace QuadeRio
 			InitializeComponent();
 			// Each item is appended at the end, so its index is its position here: OST is 0, PST
 			// 1, Text 2, MHTML 3, HTML 4, PDF 5, Doc 6, RTF 7, Tiff 8, PS 9 and EPUB 10.
-			int item = this.exportTypeComboBox.Items.Add(new ComboBoxItem("OST file (*.ost)", SystemIcons.Information.ToBitmap()));
-			int item2 = this.exportTypeComboBox.Items.Add(new ComboBoxItem("PST file (*.pst)", SystemIcons.Information.ToBitmap()));
-			int item3 = this.exportTypeComboBox.Items.Add(new ComboBoxItem("Text file (*.txt)", SystemIcons.Information.ToBitmap()));
-			int item4 = this.exportTypeComboBox.Items.Add(new ComboBoxItem("MHTML (*.mhtml)", SystemIcons.Information.ToBitmap()));
-			int item5 = this.exportTypeComboBox.Items.Add(new ComboBoxItem("HTML file (*.html)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("OST file (*.ost)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("PST file (*.pst)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("Text file (*.txt)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("MHTML (*.mhtml)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("HTML file (*.html)", SystemIcons.Information.ToBitmap()));
 			this.exportTypeComboBox.Items.Add(new ComboBoxItem("PDF file (*.pdf)", SystemIcons.Information.ToBitmap()));
-			int item6 = this.exportTypeComboBox.Items.Add(new ComboBoxItem("Doc file (*.doc)", SystemIcons.Information.ToBitmap()));
-			int item7 = this.exportTypeComboBox.Items.Add(new ComboBoxItem("RTF file (*.rtf)", SystemIcons.Information.ToBitmap()));
-			int item8 = this.exportTypeComboBox.Items.Add(new ComboBoxItem("Tiff file (*.tiff)", SystemIcons.Information.ToBitmap()));
-			int item9 = this.exportTypeComboBox.Items.Add(new ComboBoxItem("PS file (*.ps)", SystemIcons.Information.ToBitmap()));
-			int item10 = this.exportTypeComboBox.Items.Add(new ComboBoxItem("EPUB file (*.epub)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("Doc file (*.doc)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("RTF file (*.rtf)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("Tiff file (*.tiff)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("PS file (*.ps)", SystemIcons.Information.ToBitmap()));
+			this.exportTypeComboBox.Items.Add(new ComboBoxItem("EPUB file (*.epub)", SystemIcons.Information.ToBitmap()));
 			FormClosing += new FormClosingEventHandler(ConfirmClose);
 		}
 
