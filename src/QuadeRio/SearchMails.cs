@@ -732,7 +732,7 @@ namespace QuadeRio {
             if (_thread != null) _thread.Abort ();
             if (_ListView.Items.Count > 0)
             {
-                DialogResult result = MessageBox.Show ((_ListView.Items.Count).ToString () + " matching message(s) found");
+                MessageBox.Show ((_ListView.Items.Count).ToString () + " matching message(s) found");
             }
             else
                 MessageBox.Show ("No match ");

@@ -1549,9 +1549,9 @@ namespace QuadeRio
             // GET THE SUBJECT =================================================
             try
             {
-                if (email.Subject.ToString().Length > 0)
+                if (email.Subject.Length > 0)
                 {
-                    strSubject = email.Subject.ToString();
+                    strSubject = email.Subject;
                     strSubject.Trim();
                     strSubject = strSubject.Replace(':', '_');
                     strSubject = strSubject.Replace('*', '_');

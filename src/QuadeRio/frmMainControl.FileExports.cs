@@ -113,9 +113,9 @@ namespace QuadeRio
 									strBackSp = Bootstrap.StringLookup.GetString(521) + strBackSp;
 								}
 								currentDirectoryPath = strBackSp;
-								iLast1 = (strFirstFolder.ToString()).LastIndexOf('.');
+								iLast1 = strFirstFolder.LastIndexOf('.');
 								if(iLast1!=-1)
-									strFirstFolder = (strFirstFolder.ToString()).Substring(0, iLast1);
+									strFirstFolder = strFirstFolder.Substring(0, iLast1);
 							}
 							#endregion
 
@@ -133,10 +133,10 @@ namespace QuadeRio
 							// gives a target base of O:\Out\Mail. A root with no backslash uses
 							// the output folder itself as the base. Creation errors here are
 							// ignored.
-							iLast1 = strSourceDirectory.ToString().LastIndexOf('\\');
+							iLast1 = strSourceDirectory.LastIndexOf('\\');
 							if(iLast1!=-1)
 							{
-								strRootFolderName = strSourceDirectory.ToString().Substring(iLast1+1);
+								strRootFolderName = strSourceDirectory.Substring(iLast1+1);
 								strTargetDirectory = strRootFolderName;
 								try
 								{
@@ -166,7 +166,7 @@ namespace QuadeRio
 							// O:\Out\Mail\Work\Old. When the source root has no backslash, no
 							// subfolders are recreated. A file path shorter than the root plus one
 							// character throws above, and the per-file catch skips that file.
-							iLast1 = strSourceDirectory.ToString().LastIndexOf('\\');
+							iLast1 = strSourceDirectory.LastIndexOf('\\');
 							
 							if(iLast1!=-1)
 							{
@@ -360,9 +360,9 @@ namespace QuadeRio
 									strBackSp = Bootstrap.StringLookup.GetString(521) + strBackSp;
 								}
 								currentDirectoryPath = strBackSp;
-								iLast1 = (strFirstFolder.ToString()).LastIndexOf('.');
+								iLast1 = strFirstFolder.LastIndexOf('.');
 								if(iLast1!=-1)
-									strFirstFolder = (strFirstFolder.ToString()).Substring(0, iLast1);
+									strFirstFolder = strFirstFolder.Substring(0, iLast1);
 							}
 							#endregion
 							#region Create directory if does not exist
@@ -377,10 +377,10 @@ namespace QuadeRio
 							// Uses its own index variable, but the base folder is built the same
 							// way: output folder, a backslash, then the last segment of the source
 							// root.
-							int iLast1a = strSourceDirectory.ToString().LastIndexOf('\\');
+							int iLast1a = strSourceDirectory.LastIndexOf('\\');
 							if(iLast1a!=-1)
 							{
-								strRootFolderName = strSourceDirectory.ToString().Substring(iLast1a+1);
+								strRootFolderName = strSourceDirectory.Substring(iLast1a+1);
 								strTargetDirectory = strRootFolderName;
 								try
 								{
@@ -409,7 +409,7 @@ namespace QuadeRio
                             string strSubFolder = GetPathBelowRoot(srcMboxFiles[i].ToString(), iSourceLength);
 							// Walks the relative path one folder at a time, appending and creating
 							// each missing folder, and stops at the file name.
-							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
+							int iLast1b = strSourceDirectory.LastIndexOf('\\');
 							if(iLast1b!=-1)
 							{
 								while(iLast1b!=-1)
@@ -583,9 +583,9 @@ namespace QuadeRio
 									strBackSp = Bootstrap.StringLookup.GetString(521) + strBackSp;
 								}
 								currentDirectoryPath = strBackSp;
-								iLast1 = (strFirstFolder.ToString()).LastIndexOf('.');
+								iLast1 = strFirstFolder.LastIndexOf('.');
 								if(iLast1!=-1)
-									strFirstFolder = (strFirstFolder.ToString()).Substring(0, iLast1);
+									strFirstFolder = strFirstFolder.Substring(0, iLast1);
 							}
 							#endregion
 							#region Create directory if does not exist
@@ -597,10 +597,10 @@ namespace QuadeRio
 							strTargetDirectory = String.Empty;
 							strParentTargetDirectory = String.Empty;
 							strRootFolderName = String.Empty;
-							int iLast1a = strSourceDirectory.ToString().LastIndexOf('\\');
+							int iLast1a = strSourceDirectory.LastIndexOf('\\');
 							if(iLast1a!=-1)
 							{
-								strRootFolderName = strSourceDirectory.ToString().Substring(iLast1a+1);
+								strRootFolderName = strSourceDirectory.Substring(iLast1a+1);
 								strTargetDirectory = strRootFolderName;
 								try
 								{
@@ -629,7 +629,7 @@ namespace QuadeRio
                             string strSubFolder = GetPathBelowRoot(srcMboxFiles[i].ToString(), iSourceLength);
 							// The subfolder loop runs only when the source root contains a
 							// backslash, matching the base-folder rule above.
-							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
+							int iLast1b = strSourceDirectory.LastIndexOf('\\');
 							if(iLast1b!=-1)
 							{
 								while(iLast1b!=-1)
@@ -801,9 +801,9 @@ namespace QuadeRio
 									strBackSp = Bootstrap.StringLookup.GetString(521) + strBackSp;
 								}
 								currentDirectoryPath = strBackSp;
-								iLast1 = (strFirstFolder.ToString()).LastIndexOf('.');
+								iLast1 = strFirstFolder.LastIndexOf('.');
 								if(iLast1!=-1)
-									strFirstFolder = (strFirstFolder.ToString()).Substring(0, iLast1);
+									strFirstFolder = strFirstFolder.Substring(0, iLast1);
 							}
 							#endregion
 							#region Create directory if does not exist
@@ -817,10 +817,10 @@ namespace QuadeRio
 							strRootFolderName = String.Empty;
 							// The base folder is recomputed from scratch for each file, because
 							// the source root can change from file to file.
-							int iLast1a = strSourceDirectory.ToString().LastIndexOf('\\');
+							int iLast1a = strSourceDirectory.LastIndexOf('\\');
 							if(iLast1a!=-1)
 							{
-								strRootFolderName = strSourceDirectory.ToString().Substring(iLast1a+1);
+								strRootFolderName = strSourceDirectory.Substring(iLast1a+1);
 								strTargetDirectory = strRootFolderName;
 								try
 								{
@@ -846,7 +846,7 @@ namespace QuadeRio
                             string strSubFolder = GetPathBelowRoot(srcMboxFiles[i].ToString(), iSourceLength);
 							// For D:\Data\Mail\Work\x.mbox and root D:\Data\Mail, the remainder
 							// Work\x.mbox adds one folder, Work, to the base.
-							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
+							int iLast1b = strSourceDirectory.LastIndexOf('\\');
 							if(iLast1b!=-1)
 							{
 								while(iLast1b!=-1)
@@ -1046,9 +1046,9 @@ namespace QuadeRio
 									strBackSp = Bootstrap.StringLookup.GetString(521) + strBackSp;
 								}
 								currentDirectoryPath = strBackSp;
-								iLast1 = (strFirstFolder.ToString()).LastIndexOf('.');
+								iLast1 = strFirstFolder.LastIndexOf('.');
 								if(iLast1!=-1)
-									strFirstFolder = (strFirstFolder.ToString()).Substring(0, iLast1);
+									strFirstFolder = strFirstFolder.Substring(0, iLast1);
 							}
 							#endregion
 							#region Create directory if does not exist
@@ -1062,10 +1062,10 @@ namespace QuadeRio
 							strRootFolderName = String.Empty;
 							// The base folder is the output folder plus the source root's last
 							// segment, created if missing, with creation errors ignored.
-							int iLast1a = strSourceDirectory.ToString().LastIndexOf('\\');
+							int iLast1a = strSourceDirectory.LastIndexOf('\\');
 							if(iLast1a!=-1)
 							{
-								strRootFolderName = strSourceDirectory.ToString().Substring(iLast1a+1);
+								strRootFolderName = strSourceDirectory.Substring(iLast1a+1);
 								strTargetDirectory = strRootFolderName;
 								try
 								{
@@ -1091,7 +1091,7 @@ namespace QuadeRio
 							string strSubFolder = GetPathBelowRoot(srcMboxFiles[i].ToString(), iSourceLength);
 							// Relative folders are recreated under the base only when the source
 							// root has a backslash.
-							int iLast1b = strSourceDirectory.ToString().LastIndexOf('\\');
+							int iLast1b = strSourceDirectory.LastIndexOf('\\');
 							if(iLast1b!=-1)
 							{
 								while(iLast1b!=-1)

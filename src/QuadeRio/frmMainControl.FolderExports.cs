@@ -67,16 +67,16 @@ namespace QuadeRio
                                 foldername = "...." + foldername;
                             }
                             currentDirectoryPath = foldername;
-                            npos = strMailboxFileName.ToString().LastIndexOf('.');
+                            npos = strMailboxFileName.LastIndexOf('.');
                             if (npos != -1)
-                                strMailboxFileName = strMailboxFileName.ToString().Substring(0, npos);
+                                strMailboxFileName = strMailboxFileName.Substring(0, npos);
                         }
                         string strFolder = string.Empty;
                         string str1 = string.Empty;
-                        npos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        npos = strSourceDirectory.LastIndexOf('\\');
                         if (npos != -1)
                         {
-                            str1 = strSourceDirectory.ToString().Substring(npos + 1);
+                            str1 = strSourceDirectory.Substring(npos + 1);
                             strFolder = str1;
                             try
                             {
@@ -89,7 +89,7 @@ namespace QuadeRio
                         else
                             strFolder = outputPathTextBox.Text;
                         string datFirstEntry = GetPathBelowRoot(srcMboxFiles[ctr].ToString(), nSourceDirectoryLength);
-                        npos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        npos = strSourceDirectory.LastIndexOf('\\');
                         if (npos != -1)
                         {
                             while (npos != -1)
@@ -205,16 +205,16 @@ namespace QuadeRio
                                 foldername = "...." + foldername;
                             }
                             currentDirectoryPath = foldername;
-                            npos = strMailboxFileName.ToString().LastIndexOf('.');
+                            npos = strMailboxFileName.LastIndexOf('.');
                             if (npos != -1)
-                                strMailboxFileName = strMailboxFileName.ToString().Substring(0, npos);
+                                strMailboxFileName = strMailboxFileName.Substring(0, npos);
                         }
                         string strFolder = string.Empty;
                         string str1 = string.Empty;
-                        npos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        npos = strSourceDirectory.LastIndexOf('\\');
                         if (npos != -1)
                         {
-                            str1 = strSourceDirectory.ToString().Substring(npos + 1);
+                            str1 = strSourceDirectory.Substring(npos + 1);
                             strFolder = str1;
                             try
                             {
@@ -240,7 +240,7 @@ namespace QuadeRio
                         else
                             strFolder = outputPathTextBox.Text;
                         string datFirstEntry = GetPathBelowRoot(srcMboxFiles[ctr].ToString(), nSourceDirectoryLength);
-                        npos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        npos = strSourceDirectory.LastIndexOf('\\');
                         if (npos != -1)
                         {
                             while (npos != -1)
@@ -364,16 +364,16 @@ namespace QuadeRio
                                 foldername = "...." + foldername;
                             }
                             currentDirectoryPath = foldername;
-                            npos = strMailboxFileName.ToString().LastIndexOf('.');
+                            npos = strMailboxFileName.LastIndexOf('.');
                             if (npos != -1)
-                                strMailboxFileName = strMailboxFileName.ToString().Substring(0, npos);
+                                strMailboxFileName = strMailboxFileName.Substring(0, npos);
                         }
                         string strFolder = string.Empty;
                         string str1 = string.Empty;
-                        npos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        npos = strSourceDirectory.LastIndexOf('\\');
                         if (npos != -1)
                         {
-                            str1 = strSourceDirectory.ToString().Substring(npos + 1);
+                            str1 = strSourceDirectory.Substring(npos + 1);
                             strFolder = str1;
                             try
                             {
@@ -386,7 +386,7 @@ namespace QuadeRio
                         else
                             strFolder = outputPathTextBox.Text;
                         string datFirstEntry = GetPathBelowRoot(srcMboxFiles[ctr].ToString(), nSourceDirectoryLength);
-                        npos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        npos = strSourceDirectory.LastIndexOf('\\');
                         if (npos != -1)
                         {
                             while (npos != -1)
@@ -504,16 +504,16 @@ namespace QuadeRio
                                 foldername = "...." + foldername;
                             }
                             currentDirectoryPath = foldername;
-                            npos = strMailboxFileName.ToString().LastIndexOf('.');
+                            npos = strMailboxFileName.LastIndexOf('.');
                             if (npos != -1)
-                                strMailboxFileName = strMailboxFileName.ToString().Substring(0, npos);
+                                strMailboxFileName = strMailboxFileName.Substring(0, npos);
                         }
                         string strFolder = string.Empty;
                         string str1 = string.Empty;
-                        npos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        npos = strSourceDirectory.LastIndexOf('\\');
                         if (npos != -1)
                         {
-                            str1 = strSourceDirectory.ToString().Substring(npos + 1);
+                            str1 = strSourceDirectory.Substring(npos + 1);
                             strFolder = str1;
                             try
                             {
@@ -528,7 +528,7 @@ namespace QuadeRio
                         else
                             strFolder = outputPathTextBox.Text;
                         string datFirstEntry = GetPathBelowRoot(srcMboxFiles[ctr].ToString(), nSourceDirectoryLength);
-                        npos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        npos = strSourceDirectory.LastIndexOf('\\');
                         if (npos != -1)
                         {
                             while (npos != -1)

@@ -75,7 +75,7 @@ namespace QuadeRio
                         strFileName = folderPath.Substring(nIndex + 1);
                         strFileName = strFileName.Replace(".txt", "");
                     }
-                    int nFolderIndex = folderPath.ToString().LastIndexOf(@"\");
+                    int nFolderIndex = folderPath.LastIndexOf(@"\");
                     string strNewPath = folderPath.Substring(0, nFolderIndex);
                     strNewPath = strNewPath + @"\" + strFileName;
 
@@ -302,8 +302,8 @@ namespace QuadeRio
 
                                 try
                                 {
-                                    if (msgLoaded.Subject.ToString().Length > 0)
-                                        headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                    if (msgLoaded.Subject.Length > 0)
+                                        headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject + "</TD>" +
                                         "</TR>";
                                 }
                                 catch
@@ -477,8 +477,8 @@ namespace QuadeRio
 
                             try
                             {
-                                if (msgLoaded.Subject.ToString().Length > 0)
-                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                if (msgLoaded.Subject.Length > 0)
+                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject + "</TD>" +
                                     "</TR>";
                             }
                             catch
@@ -787,9 +787,9 @@ namespace QuadeRio
 
                             try
                             {
-                                if (msgLoaded.Subject.ToString().Length > 0)
+                                if (msgLoaded.Subject.Length > 0)
                                 {
-                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject + "</TD>" +
                                     "</TR>";
                                 }
                             }
@@ -986,9 +986,9 @@ namespace QuadeRio
                             
                             try
                             {
-                                if (msgLoaded.Subject.ToString().Length > 0)
+                                if (msgLoaded.Subject.Length > 0)
                                 {
-                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject + "</TD>" +
                                     "</TR>";
                                 }
                             }
@@ -1037,7 +1037,7 @@ namespace QuadeRio
                             else
                                 strFileWord = folderPath + @"\" + num.ToString() + ".doc";
 
-                            int result = officeConverter.ConvertFile(strFile, strFileWord, eDirection.HTML_to_DOC);
+                            officeConverter.ConvertFile(strFile, strFileWord, eDirection.HTML_to_DOC);
 
                             //Now delete the temporary output html file
                             if (File.Exists(strFile))
@@ -1183,9 +1183,9 @@ namespace QuadeRio
                             
                             try
                             {
-                                if (msgLoaded.Subject.ToString().Length > 0)
+                                if (msgLoaded.Subject.Length > 0)
                                 {
-                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject.ToString() + "</TD>" +
+                                    headerHtml += "<TR><TD noWrap><B>Subject</B></TD><TD noWrap>" + msgLoaded.Subject + "</TD>" +
                                     "</TR>";
                                 }
                             }
@@ -1234,7 +1234,7 @@ namespace QuadeRio
                             else
                                 strFileWord = folderPath + @"\" + num.ToString() + ".docx";
 
-                            int result = officeConverter.ConvertFile(strFile, strFileWord, eDirection.HTML_to_DOCX);
+                            officeConverter.ConvertFile(strFile, strFileWord, eDirection.HTML_to_DOCX);
 
                             //Now delete the temporary output html file
                             if (File.Exists(strFile))
@@ -1250,7 +1250,7 @@ namespace QuadeRio
                     {
                         try
                         {
-                            string cmd = Client.AppendMessage(folderInfo_Exchange.Uri, mailMessage1);
+                            Client.AppendMessage(folderInfo_Exchange.Uri, mailMessage1);
                         }
                         catch
                         {
@@ -1352,19 +1352,19 @@ namespace QuadeRio
                                         byte[] fileDataNotes = File.ReadAllBytes(strFile);
                                         string htmlStringNotes = System.Text.Encoding.UTF8.GetString(fileDataNotes);
 
-                                        int bytesWritten = s.WriteText(htmlStringNotes, EOL_TYPE.EOL_NONE);
+                                        s.WriteText(htmlStringNotes, EOL_TYPE.EOL_NONE);
                                     }
                                     else
                                     {
-                                        int bytesWritten = s.WriteText(msg.BodyHtml, EOL_TYPE.EOL_NONE);
+                                        s.WriteText(msg.BodyHtml, EOL_TYPE.EOL_NONE);
                                     }
                                     doc.CreateMIMEEntity("Body").SetContentFromText(s, "text/html", MIME_ENCODING.ENC_IDENTITY_8BIT);
 
-                                    Domino.NotesItem nii_form = doc.ReplaceItemValue("form", "Memo");
+                                    doc.ReplaceItemValue("form", "Memo");
 
                                     try
                                     {
-                                        Domino.NotesItem nii_subject = doc.ReplaceItemValue("Subject", msg.Subject);
+                                        doc.ReplaceItemValue("Subject", msg.Subject);
                                     }
                                     catch
                                     {
@@ -1372,7 +1372,7 @@ namespace QuadeRio
 
                                     try
                                     {
-                                        Domino.NotesItem nii_sendTo = doc.ReplaceItemValue("sendTo", msg.DisplayTo);
+                                        doc.ReplaceItemValue("sendTo", msg.DisplayTo);
                                     }
                                     catch
                                     {
@@ -1380,7 +1380,7 @@ namespace QuadeRio
 
                                     try
                                     {
-                                        Domino.NotesItem nii_copyTo = doc.ReplaceItemValue("copyTo", msg.DisplayCc);
+                                        doc.ReplaceItemValue("copyTo", msg.DisplayCc);
                                     }
                                     catch
                                     {
@@ -1388,7 +1388,7 @@ namespace QuadeRio
 
                                     try
                                     {
-                                        Domino.NotesItem nii_blindCopyTo = doc.ReplaceItemValue("blindCopyTo", msg.DisplayBcc);
+                                        doc.ReplaceItemValue("blindCopyTo", msg.DisplayBcc);
                                     }
                                     catch
                                     {
@@ -1396,7 +1396,7 @@ namespace QuadeRio
 
                                     try
                                     {
-                                        Domino.NotesItem nii_from = doc.ReplaceItemValue("from", msgLoaded.From.ToString());
+                                        doc.ReplaceItemValue("from", msgLoaded.From.ToString());
                                     }
                                     catch
                                     {
@@ -1404,7 +1404,7 @@ namespace QuadeRio
 
                                     try
                                     {
-                                        Domino.NotesItem nii_date = doc.ReplaceItemValue("PostedDate", mailMessage1.Date);
+                                        doc.ReplaceItemValue("PostedDate", mailMessage1.Date);
                                     }
                                     catch
                                     {
@@ -1417,7 +1417,7 @@ namespace QuadeRio
                                         try
                                         {
                                             //Embed attachment... for each attachment saved as above...
-                                            Domino.NotesEmbeddedObject eo = rtItem.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", f, "Attachment");
+                                            rtItem.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", f, "Attachment");
                                         }
                                         catch
                                         {
@@ -1435,7 +1435,7 @@ namespace QuadeRio
 
                                             savedLrcFilesList.Add(lrFile);
 
-                                            Domino.NotesEmbeddedObject eo = rtItem.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", lrFile, "Attachment");
+                                            rtItem.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", lrFile, "Attachment");
                                             
                                         }
                                         catch

@@ -108,9 +108,9 @@ namespace QuadeRio
                                 currentDirectoryPath = currentDirectoryPath.Remove(0, currentDirectoryPath.Length - 40);
                                 currentDirectoryPath = "......" + currentDirectoryPath;
                             }
-                            iIndex = strFileNm.ToString().LastIndexOf('.');
+                            iIndex = strFileNm.LastIndexOf('.');
                             if (iIndex != -1)
-                                strFileNm = strFileNm.ToString().Substring(0, iIndex);
+                                strFileNm = strFileNm.Substring(0, iIndex);
                         }
 
                         //Setting the target directory
@@ -120,10 +120,10 @@ namespace QuadeRio
                         // The top target folder is the output path plus the last segment of the
                         // source root. With a root of C:\ that segment is empty, so the target is
                         // the output path with a trailing backslash.
-                        iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        iIndex = strSourceDirectory.LastIndexOf('\\');
                         if (iIndex != -1)
                         {
-                            strFolder = strSourceDirectory.ToString().Substring(iIndex + 1);
+                            strFolder = strSourceDirectory.Substring(iIndex + 1);
                             strTarDirPath = strFolder;
 
                             // A failure to create the top folder is ignored here, and the method
@@ -151,7 +151,7 @@ namespace QuadeRio
                         // below consumes it one folder segment at a time.
                         string strPath = GetPathBelowRoot(srcMboxFiles[i].ToString(), pos);
 
-                        iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        iIndex = strSourceDirectory.LastIndexOf('\\');
                         if (iIndex != -1)
                         {
                             // iIndex only seeds the loop here. Each pass takes the text before the
@@ -456,9 +456,9 @@ namespace QuadeRio
                                 currentDirectoryPath = currentDirectoryPath.Remove(0, currentDirectoryPath.Length - 40);
                                 currentDirectoryPath = "......" + currentDirectoryPath;
                             }
-                            iIndex = strFileNm.ToString().LastIndexOf('.');
+                            iIndex = strFileNm.LastIndexOf('.');
                             if (iIndex != -1)
-                                strFileNm = strFileNm.ToString().Substring(0, iIndex);
+                                strFileNm = strFileNm.Substring(0, iIndex);
                         }
 
                         try
@@ -594,10 +594,10 @@ namespace QuadeRio
                 string strDirName = outputPathTextBox.Text.ToString(),
                    strSourceNm = string.Empty;
 
-                int iSlash = strSourceDirectory.ToString().LastIndexOf('\\');
+                int iSlash = strSourceDirectory.LastIndexOf('\\');
                 if (iSlash != -1)
                 {
-                    strSourceNm = strSourceDirectory.ToString().Substring(iSlash + 1);
+                    strSourceNm = strSourceDirectory.Substring(iSlash + 1);
                 }
 
                 exchangeFolderName = strDirName + @"\" + strSourceNm;
@@ -645,10 +645,10 @@ namespace QuadeRio
                         catch { }
 
                         strSourceNm = string.Empty;
-                        int iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        int iIndex = strSourceDirectory.LastIndexOf('\\');
 
                         if (iIndex != -1)
-                            strSourceNm = strSourceDirectory.ToString().Substring(iIndex + 1);
+                            strSourceNm = strSourceDirectory.Substring(iIndex + 1);
 
                         // currentFolderName is cleared for each file and then set to the part of
                         // the relative path before its last backslash. A file with no folder below
@@ -787,10 +787,10 @@ namespace QuadeRio
                         // throws, the store's predefined Inbox folder is used instead. With no
                         // backslash in the root, a folder named Notes Directory is created, and an
                         // exception there skips the file.
-                        int iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        int iIndex = strSourceDirectory.LastIndexOf('\\');
                         if (iIndex != -1)
                         {
-                            strFolder = strSourceDirectory.ToString().Substring(iIndex + 1);
+                            strFolder = strSourceDirectory.Substring(iIndex + 1);
                             try
                             {
                                 storeFolder = personalStorage.CreatePredefinedFolder(strFolder, Aspose.Email.Storage.Pst.StandardIpmFolder.Inbox);
@@ -806,7 +806,7 @@ namespace QuadeRio
                         // strPath is again the file path minus the root and the backslash after it.
                         string strPath = GetPathBelowRoot(srcMboxFiles[i].ToString(), pos);
 
-                        iIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        iIndex = strSourceDirectory.LastIndexOf('\\');
                         if (iIndex != -1)
                         {
                             // The display path is updated only when the root has a backslash.

@@ -350,9 +350,9 @@ namespace QuadeRio
 				// The characters replaced below are those Windows forbids in file names, plus tab
 				// and newline. They become underscores, so the subject "Re: a/b" becomes "Re_
 				// a_b".
-				if (message.Subject.ToString().Length > 0)
+				if (message.Subject.Length > 0)
 				{
-					text = message.Subject.ToString();
+					text = message.Subject;
 					string trimmedSubject = text.Trim();
 					text = text.Replace(':', '_');
 					text = text.Replace('*', '_');
@@ -418,10 +418,10 @@ namespace QuadeRio
 					text10 = filePath.Substring(num + 1);
 					// The dot is searched only in the name part, so a dot in a folder name does
 					// not cut the result.
-					num = text10.ToString().LastIndexOf('.');
+					num = text10.LastIndexOf('.');
 					if (num != -1)
 					{
-						text10 = text10.ToString().Substring(0, num);
+						text10 = text10.Substring(0, num);
 					}
 				}
 				result = text10;
