@@ -10,7 +10,7 @@ export MONO_IOMAP=all
 log=$(mktemp)
 for run in 1 2 3; do
   set +e
-  timeout -k 10 600 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$HOME/.nuget/packages/nunit.consolerunner/3.16.3/tools/nunit3-console.exe" \
+  timeout -k 10 300 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$HOME/.nuget/packages/nunit.consolerunner/3.16.3/tools/nunit3-console.exe" \
     tests/bin/Debug/net48/QuadeRio.Tests.dll --noresult --inprocess "$@" > "$log" 2>&1
   rc=$?
   set -e
