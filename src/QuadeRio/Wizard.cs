@@ -58,7 +58,7 @@ namespace QuadeRio
         private System.Windows.Forms.ToolStripMenuItem searchToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
         private System.Windows.Forms.SplitContainer splitContainer1;
-        private System.Windows.Forms.Panel panel_openProject;
+        private System.Windows.Forms.Panel panelAddresses;
         private System.Windows.Forms.Label lblFrom;
         private System.Windows.Forms.Label lblBCC;
         private System.Windows.Forms.Label lblTo;
@@ -122,7 +122,7 @@ namespace QuadeRio
 
             this.linkLabel1.Location = new System.Drawing.Point(1200, 24);
 
-            this.panel_openProject.Size = new System.Drawing.Size(450, 120);
+            this.panelAddresses.Size = new System.Drawing.Size(450, 120);
             rootNode = new TreeNode(Environment.MachineName, 0, 0);
         }
 
@@ -288,7 +288,7 @@ namespace QuadeRio
                 this.label8.Location = new System.Drawing.Point(350, 16);
                 this.linkLabel1.Location = new System.Drawing.Point(1200, 24);
 
-                this.panel_openProject.Size = new System.Drawing.Size(450, 120);
+                this.panelAddresses.Size = new System.Drawing.Size(450, 120);
                 this.label5.Location = new System.Drawing.Point(166, 8);
             }
             else
@@ -299,7 +299,7 @@ namespace QuadeRio
                 this.tabControl1.Location = new System.Drawing.Point(0, 110);
                 this.linkLabel1.Location = new System.Drawing.Point(650, 24);
 
-                this.panel_openProject.Size = new System.Drawing.Size(450, 120);
+                this.panelAddresses.Size = new System.Drawing.Size(450, 120);
                 this.label5.Location = new System.Drawing.Point(75, 8);
             }
 
@@ -490,7 +490,7 @@ namespace QuadeRio
             this.imageListMessages = new System.Windows.Forms.ImageList(this.components);
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.tabPagePreview = new System.Windows.Forms.TabPage();
-            this.panel_openProject = new System.Windows.Forms.Panel();
+            this.panelAddresses = new System.Windows.Forms.Panel();
             this.lblFrom = new System.Windows.Forms.Label();
             this.lblBCC = new System.Windows.Forms.Label();
             this.lblTo = new System.Windows.Forms.Label();
@@ -526,7 +526,7 @@ namespace QuadeRio
             this.splitContainer2.SuspendLayout();
             this.tabControl1.SuspendLayout();
             this.tabPagePreview.SuspendLayout();
-            this.panel_openProject.SuspendLayout();
+            this.panelAddresses.SuspendLayout();
             this.tabPageAttachments.SuspendLayout();
             this.panelSaveAttachments.SuspendLayout();
             this.panelHeader.SuspendLayout();
@@ -1029,7 +1029,7 @@ namespace QuadeRio
             // 
             // tabPagePreview
             // 
-            this.tabPagePreview.Controls.Add(this.panel_openProject);
+            this.tabPagePreview.Controls.Add(this.panelAddresses);
             this.tabPagePreview.Controls.Add(this.wb_Preview);
             this.tabPagePreview.Font = new System.Drawing.Font(StringLookup.Get(3883), 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.tabPagePreview.Location = new System.Drawing.Point(4, 25);
@@ -1040,20 +1040,20 @@ namespace QuadeRio
             this.tabPagePreview.Text = StringLookup.Get(12121);
             this.tabPagePreview.UseVisualStyleBackColor = true;
             // 
-            // panel_openProject
+            // panelAddresses
             // 
-            this.panel_openProject.BackColor = System.Drawing.Color.WhiteSmoke;
-            this.panel_openProject.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.panel_openProject.Controls.Add(this.lblFrom);
-            this.panel_openProject.Controls.Add(this.lblBCC);
-            this.panel_openProject.Controls.Add(this.lblTo);
-            this.panel_openProject.Controls.Add(this.lblCC);
-            this.panel_openProject.Font = new System.Drawing.Font(StringLookup.Get(3883), 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
-            this.panel_openProject.Location = new System.Drawing.Point(0, 0);
-            this.panel_openProject.Name = StringLookup.Get(3924);
-            this.panel_openProject.Size = new System.Drawing.Size(266, 119);
-            this.panel_openProject.TabIndex = 17;
-            this.panel_openProject.Visible = false;
+            this.panelAddresses.BackColor = System.Drawing.Color.WhiteSmoke;
+            this.panelAddresses.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.panelAddresses.Controls.Add(this.lblFrom);
+            this.panelAddresses.Controls.Add(this.lblBCC);
+            this.panelAddresses.Controls.Add(this.lblTo);
+            this.panelAddresses.Controls.Add(this.lblCC);
+            this.panelAddresses.Font = new System.Drawing.Font(StringLookup.Get(3883), 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            this.panelAddresses.Location = new System.Drawing.Point(0, 0);
+            this.panelAddresses.Name = StringLookup.Get(3924);
+            this.panelAddresses.Size = new System.Drawing.Size(266, 119);
+            this.panelAddresses.TabIndex = 17;
+            this.panelAddresses.Visible = false;
             // 
             // lblFrom
             // 
@@ -1293,8 +1293,8 @@ namespace QuadeRio
             this.splitContainer2.ResumeLayout(false);
             this.tabControl1.ResumeLayout(false);
             this.tabPagePreview.ResumeLayout(false);
-            this.panel_openProject.ResumeLayout(false);
-            this.panel_openProject.PerformLayout();
+            this.panelAddresses.ResumeLayout(false);
+            this.panelAddresses.PerformLayout();
             this.tabPageAttachments.ResumeLayout(false);
             this.panelSaveAttachments.ResumeLayout(false);
             this.panelSaveAttachments.PerformLayout();
@@ -1418,12 +1418,12 @@ namespace QuadeRio
         private void lblDetails_Click(object sender, EventArgs e)
         {
             tabControl1.SelectTab(0);
-            if (panel_openProject.Visible)
+            if (panelAddresses.Visible)
             {
-                panel_openProject.Visible = false;
+                panelAddresses.Visible = false;
                 return;
             }
-            panel_openProject.Visible = true;
+            panelAddresses.Visible = true;
         }
 
         private void SaveMessageFile_Click(object sender, EventArgs e)

@@ -1,7 +1,7 @@
 /*
  * Handles the main form's events for choosing an export format, picking an output location and
  * starting or cancelling a run. The format combo index is stored in exportFormat and decides which
- * controls are shown and what default path goes in outputPathTextBox. It also sets defaultFileName
+ * controls are shown and what default path goes in outputPathTextBox. It also sets outputTargetKind
  * to "FILE" for a folder target or "EDOCC" for a single-file target, and OnStartButtonClick reads
  * both values to pick the worker method that runs on exportThread. Index 11 instead goes through
  * backgroundWorker, Office365Option and StartExportThread, which hops back to the UI thread before
@@ -45,7 +45,7 @@ namespace QuadeRio
                 exportTypeComboBox.Enabled = false;
                 outputPathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveFileDialog.InitialDirectory = outputPathTextBox.Text;
-                defaultFileName = "EDOCC";
+                outputTargetKind = "EDOCC";
                 // The pattern uses the 12-hour "hh" with no AM/PM part, so runs at 2:05:09 in the
                 // morning and 2:05:09 in the afternoon of the same day produce the same name.
                 string stTimestamp = DateTime.Now.ToString("MMddyyyyhhmmss");
@@ -62,7 +62,7 @@ namespace QuadeRio
             // box only holds a timestamp, which OnStartButtonClick sets again before the run.
             if (exportFormat == 11)
             {
-                defaultFileName = "FILE";
+                outputTargetKind = "FILE";
                 exportTypeComboBox.Enabled = false;
                 exportLabel.Visible = false;
                 outputPathTextBox.Visible = false;
@@ -91,7 +91,7 @@ namespace QuadeRio
                 exportTypeComboBox.Enabled = false;
                 outputPathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveFileDialog.InitialDirectory = outputPathTextBox.Text;
-                defaultFileName = "EDOCC";
+                outputTargetKind = "EDOCC";
                 var todaysDate = System.DateTime.Now;
                 string sfileName = "MBOX_" + todaysDate.ToString("MMdd");
                 saveFileDialog.FileName = sfileName;
@@ -129,7 +129,7 @@ namespace QuadeRio
                     MessageBox.Show(Dmssg, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                     return;
                 }
-                defaultFileName = "FILE";
+                outputTargetKind = "FILE";
 
                 DirectoryInfo dInfo = new DirectoryInfo(folderPath);
 
@@ -182,7 +182,7 @@ namespace QuadeRio
             String sfileName1 = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             sfileName1 += "\\output_" + stTimestamp1;
             outputPathTextBox.Text = sfileName1;
-            defaultFileName = "FILE";
+            outputTargetKind = "FILE";
         }
 
         private void OnGridCellClick(object sender, DataGridViewCellEventArgs e)
@@ -248,7 +248,7 @@ namespace QuadeRio
                     else if (outputPathTextBox.Text.Trim() != string.Empty)
                     {
                         // "FILE" means outputPathTextBox holds a folder, not a file name.
-                        if (defaultFileName == "FILE")
+                        if (outputTargetKind == "FILE")
                         {
                             // Index 14 is excluded because its path is the existing signatures
                             // folder.
@@ -321,7 +321,7 @@ namespace QuadeRio
                             }
                             exportThread.Start();
                         }
-                        else if (defaultFileName == "EDOCC")
+                        else if (outputTargetKind == "EDOCC")
                         {
                             // "EDOCC" means the output is one file: index 0 runs ImportToPstFile
                             // and index 12 runs ImportToNotesDatabase.
@@ -377,7 +377,7 @@ namespace QuadeRio
                     if (saveFileDialog.ShowDialog() != DialogResult.OK)
                         return;
                     outputPathTextBox.Text = saveFileDialog.FileName;
-                    defaultFileName = "EDOCC";
+                    outputTargetKind = "EDOCC";
                 }
                 else if (exportFormat == 12)
                 {
@@ -389,7 +389,7 @@ namespace QuadeRio
                     if (saveFileDialog.ShowDialog() != DialogResult.OK)
                         return;
                     outputPathTextBox.Text = saveFileDialog.FileName;
-                    defaultFileName = "EDOCC";
+                    outputTargetKind = "EDOCC";
                 }
                 return;
             }
@@ -405,7 +405,7 @@ namespace QuadeRio
                 sfileNew += "\\output_" + stTimestamp;
                 Directory.CreateDirectory(sfileNew);
                 outputPathTextBox.Text = sfileNew;
-                defaultFileName = "FILE";
+                outputTargetKind = "FILE";
             }
         }
 

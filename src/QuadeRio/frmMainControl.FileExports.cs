@@ -33,7 +33,7 @@ namespace QuadeRio
 
 				// Counts consecutive files that share the same parent folder and is handed to
 				// ReadFolderStructure. For files A\1, A\2 and B\3 it takes the values 1, 2 and 1.
-				int nBackSpaceTracker = 0;
+				int nFolderFileCounter = 0;
 				string strOriginalDirectory = String.Empty;
 
 				int savingType = (int)SaveType.EML;
@@ -213,21 +213,21 @@ namespace QuadeRio
 								strSource = (srcMboxFiles[i].ToString()).Substring(0, iLast2);
 
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)
-									nBackSpaceTracker++;
+									nFolderFileCounter++;
 								else
-									nBackSpaceTracker=1;
+									nFolderFileCounter=1;
 								strOriginalDirectory = strSource;
 							}
 							else
 							{
 								//for root path
-								nBackSpaceTracker = i;
+								nFolderFileCounter = i;
 							}
 
 							// Passes the tracker, the saving type, null, the recreated target folder, the
 							// full source path and an empty string. This call is the only per-file
 							// work left after the folders are prepared.
-							ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+							ReadFolderStructure(nFolderFileCounter, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }
@@ -289,7 +289,7 @@ namespace QuadeRio
 		{
 			try
 			{
-				int nBackSpaceTracker = 0;
+				int nFolderFileCounter = 0;
 				string strOriginalDirectory = String.Empty;
 
 				int savingType = (int)SaveType.MSG;
@@ -447,21 +447,21 @@ namespace QuadeRio
 							{
 								strSource = (srcMboxFiles[i].ToString()).Substring(0, iLast2);
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)
-									nBackSpaceTracker++;
+									nFolderFileCounter++;
 								else
-									nBackSpaceTracker=1;
+									nFolderFileCounter=1;
 								strOriginalDirectory = strSource;
 							}
 							else
 							{
 								//for root path
-								nBackSpaceTracker = i;
+								nFolderFileCounter = i;
 							}
 							#endregion
                             // The target folder passed here is the deepest recreated folder for
                             // this file. For a file directly under the source root it is just the
                             // base folder.
-                            ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+                            ReadFolderStructure(nFolderFileCounter, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }
@@ -514,7 +514,7 @@ namespace QuadeRio
 		{
 			try
 			{
-				int nBackSpaceTracker = 0;
+				int nFolderFileCounter = 0;
 				string strOriginalDirectory = String.Empty;
 
 				int savingType = (int)SaveType.PDF;
@@ -667,20 +667,20 @@ namespace QuadeRio
 							{
 								strSource = (srcMboxFiles[i].ToString()).Substring(0, iLast2);
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)
-									nBackSpaceTracker++;
+									nFolderFileCounter++;
 								else
-									nBackSpaceTracker=1;
+									nFolderFileCounter=1;
 								strOriginalDirectory = strSource;
 							}
 							else
 							{
 								//for root path
-								nBackSpaceTracker = i;
+								nFolderFileCounter = i;
 							}
 							#endregion
                             // The PDF saving type is the only argument value that differs from the
                             // other variants' calls.
-                            ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+                            ReadFolderStructure(nFolderFileCounter, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }
@@ -733,7 +733,7 @@ namespace QuadeRio
 		{
 			try
 			{
-				int nBackSpaceTracker = 0;
+				int nFolderFileCounter = 0;
 				string strOriginalDirectory = String.Empty;
 
 				int savingType = (int)SaveType.TXT;
@@ -885,20 +885,20 @@ namespace QuadeRio
 								// folder when the next comparison is made.
 								strSource = (srcMboxFiles[i].ToString()).Substring(0, iLast2);
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)
-									nBackSpaceTracker++;
+									nFolderFileCounter++;
 								else
-									nBackSpaceTracker=1;
+									nFolderFileCounter=1;
 								strOriginalDirectory = strSource;
 							}
 							else
 							{
 								//for root path
-								nBackSpaceTracker = i;
+								nFolderFileCounter = i;
 							}
 							#endregion
                             // Hands ReadFolderStructure the full source path along with the
                             // recreated target folder for the TXT saving type.
-                            ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+                            ReadFolderStructure(nFolderFileCounter, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }
@@ -984,7 +984,7 @@ namespace QuadeRio
 				// The cut length is taken only after the Word setup, from the form's current
 				// source root.
 				int iSourceLength = strSourceDirectory.Length;
-				int nBackSpaceTracker = 0;
+				int nFolderFileCounter = 0;
 				string strOriginalDirectory = String.Empty;
 
 				int savingType = (int)SaveType.DOC;
@@ -1127,20 +1127,20 @@ namespace QuadeRio
 								// Same run-length count of files sharing a parent folder,
 								// restarting at 1 on each change.
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)
-									nBackSpaceTracker++;
+									nFolderFileCounter++;
 								else
-									nBackSpaceTracker=1;
+									nFolderFileCounter=1;
 								strOriginalDirectory = strSource;
 							}
 							else
 							{
 								//for root path
-								nBackSpaceTracker = i;
+								nFolderFileCounter = i;
 							}
 							#endregion
 							// The Word session opened above stays open for every file handled in
 							// this loop.
-							ReadFolderStructure(nBackSpaceTracker, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
+							ReadFolderStructure(nFolderFileCounter, savingType, null, strParentTargetDirectory, srcMboxFiles[i].ToString(),"");
 						}
 					}
 					catch{ skippedFiles.Add(srcMboxFiles[i]); }

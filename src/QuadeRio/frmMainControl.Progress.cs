@@ -5,7 +5,7 @@
  * and each of these re-invokes itself on the UI thread when called from another thread. The
  * cancelRequested flag is the only link from the Cancel prompts to the worker, and ResetForm
  * clears it along with the controls. ChooseOutputPath has to run before a start, because it sets
- * both the output path and the defaultFileName value that ToggleExport uses to choose the export
+ * both the output path and the outputTargetKind value that ToggleExport uses to choose the export
  * route.
  */
 using System;
@@ -262,11 +262,11 @@ namespace QuadeRio
           else
             this.exportTypeComboBox.Enabled = true;
           // Format 11 swaps the output path controls for the Exchange user and password fields,
-          // sets Client to null and sets defaultFileName to the folder-route value.
+          // sets Client to null and sets outputTargetKind to the folder-route value.
           if (exportFormat == 11)
           {
             Client = null;
-            defaultFileName = StringLookup.GetString(7029);
+            outputTargetKind = StringLookup.GetString(7029);
             this.exportTypeComboBox.Enabled = false;
             this.exportLabel.Visible = false;
             this.outputPathTextBox.Visible = false;
@@ -391,7 +391,7 @@ namespace QuadeRio
 
         this.outputPathTextBox.Text = path;
         // This lookup value sends ToggleExport down the folder-based route.
-        defaultFileName = StringLookup.GetString(7029);
+        outputTargetKind = StringLookup.GetString(7029);
       }
       else if (exportFormat == 0)
       {
@@ -406,7 +406,7 @@ namespace QuadeRio
           this.outputPathTextBox.Text = this.saveFileDialog.FileName;
           // This other lookup value routes ToggleExport to ImportToPstFile; if the dialog is
           // cancelled, the text box stays empty and a start is refused.
-          defaultFileName = StringLookup.GetString(436);
+          outputTargetKind = StringLookup.GetString(436);
         }
       }
 
@@ -469,7 +469,7 @@ namespace QuadeRio
           // Each exportFormat value maps to one worker method; 2 and 3 share one, as do 6 and 7.
           // A format with no worker starts nothing, and a finished thread from an earlier run is
           // not started again.
-          if (defaultFileName == StringLookup.GetString(7029))
+          if (outputTargetKind == StringLookup.GetString(7029))
           {
             exportThread = null;
             if (exportFormat == 2 || exportFormat == 3)
@@ -500,7 +500,7 @@ namespace QuadeRio
               exportThread.Start();
             }
           }
-          else if (defaultFileName == StringLookup.GetString(436))
+          else if (outputTargetKind == StringLookup.GetString(436))
           {
             exportThread = new Thread(new ThreadStart(ImportToPstFile));
 

@@ -176,7 +176,7 @@ namespace QuadeRio
 
 		private string exportDestination = string.Empty;
 
-		private string defaultFileName = string.Empty;
+		private string outputTargetKind = string.Empty;
 
 		public ArrayList srcMboxFiles = new ArrayList();
 
@@ -290,7 +290,7 @@ namespace QuadeRio
 			this.exportTypeComboBox.Enabled = false;
 			this.outputPathTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 			saveFileDialog.InitialDirectory = this.outputPathTextBox.Text;
-			defaultFileName = "Output";
+			outputTargetKind = "Output";
 			// The format uses the 12-hour clock (hh) with no AM/PM marker. Dashes stand in for
 			// colons and slashes, which are not allowed in file names.
 			string text = DateTime.Now.ToString("MM-dd-yy hh-mm-ss");
