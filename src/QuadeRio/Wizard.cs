@@ -166,7 +166,7 @@ namespace QuadeRio
         }
 
         // <<<<<< Uncheck all SUB_NODES >>>>>>>
-        private void ToolMessages_UncheckAll_Click_1(object sender, EventArgs e)
+        private void ToolMessages_UncheckAll_Click(object sender, EventArgs e)
         {
             ListViewItem item;
 
@@ -402,7 +402,7 @@ namespace QuadeRio
 
                 for (int i = 0; i < ListSelectedPath.Count; i++)
                 {
-                    frm.srcMboxFiles.Add(ListSelectedPath[i].ToString());
+                    frm.srcMboxFiles.Add(ListSelectedPath[i]);
                 }
 
                 frm.ShowDialog();
@@ -767,13 +767,13 @@ namespace QuadeRio
             // 
             this.messagesMenuItem2.Name = StringLookup.Get(10818);
             this.messagesMenuItem2.Size = new System.Drawing.Size(67, 22);
-            this.messagesMenuItem2.Click += new System.EventHandler(this.ToolMessages_UncheckAll_Click_1);
+            this.messagesMenuItem2.Click += new System.EventHandler(this.ToolMessages_UncheckAll_Click);
             // 
             // messagesMenuItem3
             // 
             this.messagesMenuItem3.Name = StringLookup.Get(10843);
             this.messagesMenuItem3.Size = new System.Drawing.Size(67, 22);
-            this.messagesMenuItem3.Click += new System.EventHandler(this.ToolMessages_UncheckAllAttachments_Click_1);
+            this.messagesMenuItem3.Click += new System.EventHandler(this.ToolMessages_UncheckAllAttachments_Click);
             // 
             // messagesMenuItem4
             // 
@@ -1750,7 +1750,7 @@ namespace QuadeRio
         }
 
         // <<<<<< Check the message SUB_NODES >>>>>>>
-        private void ToolMessages_UncheckAllDrafts_ClickI(object sender, EventArgs e)
+        private void ToolMessages_CheckAllMessages_Click(object sender, EventArgs e)
         {
             ListViewItem item;
 
@@ -1822,7 +1822,7 @@ namespace QuadeRio
         }
 
         // <<<<<< Check all SUB_NODES >>>>>>>
-        private void ToolMessages_CheckAll_Click_1(object sender, EventArgs e)
+        private void ToolMessages_CheckWithoutAttachments_Click(object sender, EventArgs e)
         {
             ListViewItem item;
 
@@ -1856,7 +1856,7 @@ namespace QuadeRio
         }
 
         // <<<<<< Check all SUB_NODES >>>>>>>
-        private void ToolMessages_UncheckAllAttachments_Click_1(object sender, EventArgs e)
+        private void ToolMessages_UncheckAllAttachments_Click(object sender, EventArgs e)
         {
             ListViewItem item;
 
@@ -2059,7 +2059,7 @@ namespace QuadeRio
                 int index = 0;
                 while (index < selectedFiles.Count)
                 {
-                    converter.srcMboxFiles.Add(selectedFiles[index].ToString().Replace(Path.DirectorySeparatorChar, '\\'));
+                    converter.srcMboxFiles.Add(selectedFiles[index].Replace(Path.DirectorySeparatorChar, '\\'));
                     index++;
                 }
 
@@ -2199,7 +2199,7 @@ namespace QuadeRio
         }
 
         // <<<<<< Check all Draft- SUB_NODES >>>>>>>
-        private void ToolMessages_UncheckAllDrafts_Click_1(object sender, EventArgs e)
+        private void ToolMessages_CheckAllDrafts_Click(object sender, EventArgs e)
         {
             ListViewItem item;
 

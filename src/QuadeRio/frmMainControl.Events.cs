@@ -111,12 +111,11 @@ namespace QuadeRio
             passwordLabel.Visible = false;
             exchangePasswordTextBox.Visible = false;
             // Index 14 writes into the Outlook signatures folder under the roaming AppData folder.
-            // showProgress serves as the flag that a usable signature subfolder was found. It
-            // stays false on both message-box exits, and OnStartButtonClick refuses to start index
-            // 14 while it is false.
+            // signatureFolderFound stays false on both message-box exits, and OnStartButtonClick
+            // refuses to start index 14 while it is false.
             if (exportFormat == 14)
             {
-                showProgress = false;
+                signatureFolderFound = false;
                 // The target folder is fixed for this format, so there is nothing to browse for.
                 browseButton2.Visible = false;
                 exportTypeComboBox.Enabled = false;
@@ -148,7 +147,7 @@ namespace QuadeRio
 
                 if (sUsernameFolderPath.Length > 0)
                 {
-                    showProgress = true;
+                    signatureFolderFound = true;
                     // exportFileName keeps the trailing separator, and OnStartButtonClick builds
                     // the signature output path from it.
                     sUsernameFolderPath += "\\";
@@ -291,7 +290,7 @@ namespace QuadeRio
                                 exportTypeComboBox.Enabled = false;
                                 // False when OnModeSelectionChanged found no signature subfolder,
                                 // so there is no target to write into.
-                                if (!showProgress)
+                                if (!signatureFolderFound)
                                 {
                                     string Dmssg = "MS Outlook email signature folder not exits";
                                     MessageBoxButtons buttons = MessageBoxButtons.OK;

@@ -30,7 +30,7 @@ namespace QuadeRio
 
 		public bool blEnterpriseEd;
 
-		private bool showProgress;
+		private bool signatureFolderFound;
 
 		public bool blNsfURL;
 
