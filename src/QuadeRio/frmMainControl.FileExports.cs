@@ -78,16 +78,15 @@ namespace QuadeRio
 								// strSourceDirectory at its previous value.
 								if(exchangeDomain.Length==0)
 								{
-									int iColon = (srcMboxFiles[i].ToString()).IndexOf(Bootstrap.StringLookup.GetString(503), 3);
+									int iColon = srcMboxFiles[i].ToString().IndexOf(Bootstrap.StringLookup.GetString(503), 3);
 									if(iColon!=-1)
 									{
-										string strCol = (srcMboxFiles[i].ToString()).Substring(0, iColon);
-										strSourceDirectory = strCol;
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, iColon);
 										iSourceLength = strSourceDirectory.Length; 
 									}
 									else
 									{
-										strSourceDirectory = (srcMboxFiles[i].ToString()).Substring(0,3);
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,3);
 										iSourceLength = strSourceDirectory.Length; 
 									}
 								}
@@ -101,11 +100,11 @@ namespace QuadeRio
 							// longer than 40 characters only its last 40 are kept, placed after
 							// lookup string 521, so a 55-character folder path loses its first 15
 							// characters.
-							int iLast1 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							if(iLast1!=-1)
 							{
-								strFirstFolder = (srcMboxFiles[i].ToString()).Substring(iLast1+1);
-								currentDirectoryPath = (srcMboxFiles[i].ToString()).Substring(0, iLast1);
+								strFirstFolder = srcMboxFiles[i].ToString().Substring(iLast1+1);
+								currentDirectoryPath = srcMboxFiles[i].ToString().Substring(0, iLast1);
 								String strBackSp = currentDirectoryPath;
 								if(strBackSp.Length > 40)
 								{
@@ -207,10 +206,10 @@ namespace QuadeRio
 							// the same folder as the previous one, increments the tracker, and any
 							// other folder restarts it at 1. A path with no backslash sets the
 							// tracker to the loop index instead.
-							int iLast2 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast2 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							if(iLast2!=-1)
 							{
-								strSource = (srcMboxFiles[i].ToString()).Substring(0, iLast2);
+								strSource = srcMboxFiles[i].ToString().Substring(0, iLast2);
 
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)
 									nFolderFileCounter++;
@@ -328,16 +327,15 @@ namespace QuadeRio
 								// ends.
 								if(exchangeDomain.Length==0)
 								{
-									int iCol = (srcMboxFiles[i].ToString()).IndexOf(Bootstrap.StringLookup.GetString(503), 3);
+									int iCol = srcMboxFiles[i].ToString().IndexOf(Bootstrap.StringLookup.GetString(503), 3);
 									if(iCol!=-1)
 									{
-										string strCol = (srcMboxFiles[i].ToString()).Substring(0, iCol);
-										strSourceDirectory = strCol;
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, iCol);
 										iSourceLength = strSourceDirectory.Length; 
 									}
 									else
 									{
-										strSourceDirectory = (srcMboxFiles[i].ToString()).Substring(0,3);
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,3);
 										iSourceLength = strSourceDirectory.Length;
 									}
 								}
@@ -348,11 +346,11 @@ namespace QuadeRio
 							strFirstFolder = String.Empty;
 							// currentDirectoryPath is trimmed to its last 40 characters behind
 							// lookup 521. A folder path of exactly 40 characters is kept whole.
-							int iLast1 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							if(iLast1!=-1)
 							{
-								strFirstFolder = (srcMboxFiles[i].ToString()).Substring(iLast1+1);
-								currentDirectoryPath = (srcMboxFiles[i].ToString()).Substring(0, iLast1);
+								strFirstFolder = srcMboxFiles[i].ToString().Substring(iLast1+1);
+								currentDirectoryPath = srcMboxFiles[i].ToString().Substring(0, iLast1);
 								String strBackSp = currentDirectoryPath;
 								if(strBackSp.Length>40)
 								{
@@ -442,10 +440,10 @@ namespace QuadeRio
 							// The tracker resets to 1 whenever the parent folder changes from the
 							// previous file, and counts up while it stays the same.
 							string strSource = String.Empty;
-							int iLast2 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast2 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							if(iLast2!=-1)
 							{
-								strSource = (srcMboxFiles[i].ToString()).Substring(0, iLast2);
+								strSource = srcMboxFiles[i].ToString().Substring(0, iLast2);
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)
 									nFolderFileCounter++;
 								else
@@ -551,16 +549,15 @@ namespace QuadeRio
 								// and later runs start from the most recently derived root.
 								if(exchangeDomain.Length==0)
 								{
-									int iCol = (srcMboxFiles[i].ToString()).IndexOf(Bootstrap.StringLookup.GetString(503), 3);
+									int iCol = srcMboxFiles[i].ToString().IndexOf(Bootstrap.StringLookup.GetString(503), 3);
 									if(iCol!=-1)
 									{
-										string strCol = (srcMboxFiles[i].ToString()).Substring(0, iCol);
-										strSourceDirectory = strCol;
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, iCol);
 										iSourceLength = strSourceDirectory.Length; 
 									}
 									else
 									{
-										strSourceDirectory = (srcMboxFiles[i].ToString()).Substring(0,3);
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,3);
 										iSourceLength = strSourceDirectory.Length;
 									}
 								}
@@ -571,11 +568,11 @@ namespace QuadeRio
 							strFirstFolder = String.Empty;
 							// Splits the path at its last backslash: the part before it feeds the
 							// trimmed currentDirectoryPath.
-							int iLast1 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							if(iLast1!=-1)
 							{
-								strFirstFolder = (srcMboxFiles[i].ToString()).Substring(iLast1+1);
-								currentDirectoryPath = (srcMboxFiles[i].ToString()).Substring(0, iLast1);
+								strFirstFolder = srcMboxFiles[i].ToString().Substring(iLast1+1);
+								currentDirectoryPath = srcMboxFiles[i].ToString().Substring(0, iLast1);
 								String strBackSp = currentDirectoryPath;
 								if(strBackSp.Length>40)
 								{
@@ -660,12 +657,12 @@ namespace QuadeRio
 							#endregion
 							#region Source path start from original folder path before root path
 							string strSource = String.Empty;
-							int iLast2 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast2 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							// With no backslash in the file path, the tracker takes the loop
 							// index, so it reflects the file's position in the list.
 							if(iLast2!=-1)
 							{
-								strSource = (srcMboxFiles[i].ToString()).Substring(0, iLast2);
+								strSource = srcMboxFiles[i].ToString().Substring(0, iLast2);
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)
 									nFolderFileCounter++;
 								else
@@ -769,16 +766,15 @@ namespace QuadeRio
 									// Searching from index 3 means an occurrence of lookup string
 									// 503 within the first three characters is never used as the
 									// root end.
-									int iCol = (srcMboxFiles[i].ToString()).IndexOf(Bootstrap.StringLookup.GetString(503), 3);
+									int iCol = srcMboxFiles[i].ToString().IndexOf(Bootstrap.StringLookup.GetString(503), 3);
 									if(iCol!=-1)
 									{
-										string strCol = (srcMboxFiles[i].ToString()).Substring(0, iCol);
-										strSourceDirectory = strCol;
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, iCol);
 										iSourceLength = strSourceDirectory.Length; 
 									}
 									else
 									{
-										strSourceDirectory = (srcMboxFiles[i].ToString()).Substring(0,3);
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,3);
 										iSourceLength = strSourceDirectory.Length;
 									}
 								}
@@ -787,13 +783,13 @@ namespace QuadeRio
 							#endregion
 							#region To get file name from array list 
 							strFirstFolder = String.Empty;
-							int iLast1 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							if(iLast1!=-1)
 							{
-								strFirstFolder = (srcMboxFiles[i].ToString()).Substring(iLast1+1);
+								strFirstFolder = srcMboxFiles[i].ToString().Substring(iLast1+1);
 								// The parent folder is taken before the extension is stripped from
 								// the file name, so dots in folder names do not affect it.
-								currentDirectoryPath = (srcMboxFiles[i].ToString()).Substring(0, iLast1);
+								currentDirectoryPath = srcMboxFiles[i].ToString().Substring(0, iLast1);
 								String strBackSp = currentDirectoryPath;
 								if(strBackSp.Length>40)
 								{
@@ -878,12 +874,12 @@ namespace QuadeRio
 							#endregion
 							#region Source path start from original folder path before root path
 							string strSource = String.Empty;
-							int iLast2 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast2 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							if(iLast2!=-1)
 							{
 								// strOriginalDirectory always holds the previous file's parent
 								// folder when the next comparison is made.
-								strSource = (srcMboxFiles[i].ToString()).Substring(0, iLast2);
+								strSource = srcMboxFiles[i].ToString().Substring(0, iLast2);
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)
 									nFolderFileCounter++;
 								else
@@ -1016,16 +1012,15 @@ namespace QuadeRio
 								{
 									// Root derivation is identical to the other variants and
 									// overwrites the shared strSourceDirectory field.
-									int iCol = (srcMboxFiles[i].ToString()).IndexOf(Bootstrap.StringLookup.GetString(503), 3);
+									int iCol = srcMboxFiles[i].ToString().IndexOf(Bootstrap.StringLookup.GetString(503), 3);
 									if(iCol!=-1)
 									{
-										string strCol = (srcMboxFiles[i].ToString()).Substring(0, iCol);
-										strSourceDirectory = strCol;
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, iCol);
 										iSourceLength = strSourceDirectory.Length; 
 									}
 									else
 									{
-										strSourceDirectory = (srcMboxFiles[i].ToString()).Substring(0,3);
+										strSourceDirectory = srcMboxFiles[i].ToString().Substring(0,3);
 										iSourceLength = strSourceDirectory.Length;
 									}
 								}
@@ -1034,11 +1029,11 @@ namespace QuadeRio
 							#endregion
 							#region To get file name from array list 
 							strFirstFolder = String.Empty;
-							int iLast1 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast1 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							if(iLast1!=-1)
 							{
-								strFirstFolder = (srcMboxFiles[i].ToString()).Substring(iLast1+1);
-								currentDirectoryPath = (srcMboxFiles[i].ToString()).Substring(0, iLast1);
+								strFirstFolder = srcMboxFiles[i].ToString().Substring(iLast1+1);
+								currentDirectoryPath = srcMboxFiles[i].ToString().Substring(0, iLast1);
 								String strBackSp = currentDirectoryPath;
 								if(strBackSp.Length>40)
 								{
@@ -1120,10 +1115,10 @@ namespace QuadeRio
 							#endregion
 							#region Source path start from original folder path before root path
 							string strSource = String.Empty;
-							int iLast2 = (srcMboxFiles[i].ToString()).LastIndexOf('\\');
+							int iLast2 = srcMboxFiles[i].ToString().LastIndexOf('\\');
 							if(iLast2!=-1)
 							{
-								strSource = (srcMboxFiles[i].ToString()).Substring(0, iLast2);
+								strSource = srcMboxFiles[i].ToString().Substring(0, iLast2);
 								// Same run-length count of files sharing a parent folder,
 								// restarting at 1 on each change.
 								if(strSource == strOriginalDirectory || strOriginalDirectory.Length==0)

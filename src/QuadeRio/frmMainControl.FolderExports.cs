@@ -42,8 +42,7 @@ namespace QuadeRio
                                 int iPos = srcMboxFiles[ctr].ToString().IndexOf('\\', 3);
                                 if (iPos != -1)
                                 {
-                                    string strSrcDir = srcMboxFiles[ctr].ToString().Substring(0, iPos);
-                                    strSourceDirectory = strSrcDir;
+                                    strSourceDirectory = srcMboxFiles[ctr].ToString().Substring(0, iPos);
                                     nSourceDirectoryLength = strSourceDirectory.Length;
                                 }
                                 else
@@ -180,8 +179,7 @@ namespace QuadeRio
                                 int iPos = srcMboxFiles[ctr].ToString().IndexOf('\\', 3);
                                 if (iPos != -1)
                                 {
-                                    string strSrcDir = srcMboxFiles[ctr].ToString().Substring(0, iPos);
-                                    strSourceDirectory = strSrcDir;
+                                    strSourceDirectory = srcMboxFiles[ctr].ToString().Substring(0, iPos);
                                     nSourceDirectoryLength = strSourceDirectory.Length;
                                 }
                                 else
@@ -339,8 +337,7 @@ namespace QuadeRio
                                 int iPos = srcMboxFiles[ctr].ToString().IndexOf('\\', 3);
                                 if (iPos != -1)
                                 {
-                                    string strSrcDir = srcMboxFiles[ctr].ToString().Substring(0, iPos);
-                                    strSourceDirectory = strSrcDir;
+                                    strSourceDirectory = srcMboxFiles[ctr].ToString().Substring(0, iPos);
                                     nSourceDirectoryLength = strSourceDirectory.Length;
                                 }
                                 else
@@ -479,8 +476,7 @@ namespace QuadeRio
                                 int iPos = srcMboxFiles[ctr].ToString().IndexOf('\\', 3);
                                 if (iPos != -1)
                                 {
-                                    string strSrcDir = srcMboxFiles[ctr].ToString().Substring(0, iPos);
-                                    strSourceDirectory = strSrcDir;
+                                    strSourceDirectory = srcMboxFiles[ctr].ToString().Substring(0, iPos);
                                     nSourceDirectoryLength = strSourceDirectory.Length;
                                 }
                                 else

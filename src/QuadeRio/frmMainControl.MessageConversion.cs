@@ -704,8 +704,7 @@ namespace QuadeRio
                                 string path1 = attachmentsFolder + @"\" + attName;
                                 if (File.Exists(path1))
                                 {
-                                    string tempName = num.ToString() + "_" + attName;
-                                    attName = tempName;
+                                    attName = num.ToString() + "_" + attName;
                                     path1 = attachmentsFolder + @"\" + attName;
                                 }
 
@@ -901,8 +900,7 @@ namespace QuadeRio
                                 string path1 = attachmentsFolder + @"\" + attName;
                                 if (File.Exists(path1))
                                 {
-                                    string tempName = num.ToString() + "_" + attName;
-                                    attName = tempName;
+                                    attName = num.ToString() + "_" + attName;
                                     path1 = attachmentsFolder + @"\" + attName;
                                 }
 
@@ -1099,8 +1097,7 @@ namespace QuadeRio
                                 string path1 = attachmentsFolder + @"\" + attName;
                                 if (File.Exists(path1))
                                 {
-                                    string tempName = num.ToString() + "_" + attName;
-                                    attName = tempName;
+                                    attName = num.ToString() + "_" + attName;
                                     path1 = attachmentsFolder + @"\" + attName;
                                 }
 

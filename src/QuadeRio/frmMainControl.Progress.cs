@@ -304,8 +304,7 @@ namespace QuadeRio
       int index = emlFileName.LastIndexOf("\\");
       if (index != -1)
       {
-        string result = emlFileName.Substring(index + 1, emlFileName.Length - index - 1);
-        return result;
+        return emlFileName.Substring(index + 1, emlFileName.Length - index - 1);
       }
       return emlFileName;
     }
@@ -322,8 +321,7 @@ namespace QuadeRio
             int index = emlFileName.LastIndexOf("\\");
             if (index != -1)
             {
-                string result = emlFileName.Substring(0, index);
-                return result;
+                return emlFileName.Substring(0, index);
             }
             return emlFileName;
         }

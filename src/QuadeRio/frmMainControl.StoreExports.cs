@@ -77,8 +77,7 @@ namespace QuadeRio
                                 int iPos = srcMboxFiles[i].ToString().IndexOf(@":\", 3);
                                 if (iPos != -1)
                                 {
-                                    string strTemp = srcMboxFiles[i].ToString().Substring(0, iPos);
-                                    strSourceDirectory = strTemp;
+                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, iPos);
 
                                     pos = strSourceDirectory.Length;
                                 }
@@ -629,8 +628,7 @@ namespace QuadeRio
                                 int iPos = srcMboxFiles[i].ToString().IndexOf(@":\", 3);
                                 if (iPos != -1)
                                 {
-                                    string strTemp = srcMboxFiles[i].ToString().Substring(0, iPos);
-                                    strSourceDirectory = strTemp;
+                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, iPos);
 
                                     pos = strSourceDirectory.Length;
                                 }
@@ -764,8 +762,7 @@ namespace QuadeRio
                                 int iPos = srcMboxFiles[i].ToString().IndexOf(@":\", 3);
                                 if (iPos != -1)
                                 {
-                                    string strTemp = srcMboxFiles[i].ToString().Substring(0, iPos);
-                                    strSourceDirectory = strTemp;
+                                    strSourceDirectory = srcMboxFiles[i].ToString().Substring(0, iPos);
 
                                     pos = strSourceDirectory.Length;
                                 }
