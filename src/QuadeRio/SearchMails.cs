@@ -220,7 +220,7 @@ namespace QuadeRio {
             this.columnHeader4,
             this.columnHeader5});
             this._ListView.ContextMenuStrip = this._ListContext;
-            this._ListView.Font = new System.Drawing.Font ("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this._ListView.Font = new System.Drawing.Font ("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this._ListView.FullRowSelect = true;
             this._ListView.GridLines = true;
             this._ListView.ImeMode = System.Windows.Forms.ImeMode.NoControl;
@@ -271,7 +271,7 @@ namespace QuadeRio {
             // _Title
             // 
             this._Title.AutoSize = true;
-            this._Title.Font = new System.Drawing.Font ("Microsoft Sans Serif", 18F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this._Title.Font = new System.Drawing.Font ("Microsoft Sans Serif", 18F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this._Title.Location = new System.Drawing.Point (56, 17);
             this._Title.Name = "_Title";
             this._Title.Size = new System.Drawing.Size (195, 29);
@@ -280,10 +280,10 @@ namespace QuadeRio {
             // 
             // _Save
             // 
-            this._Save.BackColor = System.Drawing.Color.FromArgb (((int)(((byte)(192)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
+            this._Save.BackColor = System.Drawing.Color.FromArgb (192, 0, 0);
             this._Save.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this._Save.Font = new System.Drawing.Font ("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this._Save.ForeColor = System.Drawing.Color.FromArgb (((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
+            this._Save.Font = new System.Drawing.Font ("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            this._Save.ForeColor = System.Drawing.Color.FromArgb (255, 255, 192);
             this._Save.Location = new System.Drawing.Point (124, 138);
             this._Save.Name = "_Save";
             this._Save.Size = new System.Drawing.Size (105, 31);
@@ -297,13 +297,13 @@ namespace QuadeRio {
             // 
             // _Show
             // 
-            this._Show.BackColor = System.Drawing.Color.FromArgb (((int)(((byte)(192)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
+            this._Show.BackColor = System.Drawing.Color.FromArgb (192, 0, 0);
             // Starts disabled. _Search_Click enables it, and both Search and _ShowFile_Click
             // disable it again after reporting.
             this._Show.Enabled = false;
             this._Show.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this._Show.Font = new System.Drawing.Font ("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this._Show.ForeColor = System.Drawing.Color.FromArgb (((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
+            this._Show.Font = new System.Drawing.Font ("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            this._Show.ForeColor = System.Drawing.Color.FromArgb (255, 255, 192);
             this._Show.Location = new System.Drawing.Point (245, 138);
             this._Show.Name = "_Show";
             this._Show.Size = new System.Drawing.Size (105, 31);
@@ -316,10 +316,10 @@ namespace QuadeRio {
             // 
             // _Search
             // 
-            this._Search.BackColor = System.Drawing.Color.FromArgb (((int)(((byte)(192)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
+            this._Search.BackColor = System.Drawing.Color.FromArgb (192, 0, 0);
             this._Search.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this._Search.Font = new System.Drawing.Font ("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this._Search.ForeColor = System.Drawing.Color.FromArgb (((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(192)))));
+            this._Search.Font = new System.Drawing.Font ("Microsoft Sans Serif", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            this._Search.ForeColor = System.Drawing.Color.FromArgb (255, 255, 192);
             this._Search.Location = new System.Drawing.Point (367, 138);
             this._Search.Name = "_Search";
             this._Search.Size = new System.Drawing.Size (128, 31);
@@ -334,7 +334,7 @@ namespace QuadeRio {
             // _Option
             // 
             this._Option.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this._Option.Font = new System.Drawing.Font ("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this._Option.Font = new System.Drawing.Font ("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this._Option.FormattingEnabled = true;
             // The position of each item, 0 to 6, becomes _option. RunSearch branches on that index
             // alone, not on these captions.
@@ -354,7 +354,7 @@ namespace QuadeRio {
             // 
             // _KeyWords
             // 
-            this._KeyWords.Font = new System.Drawing.Font ("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this._KeyWords.Font = new System.Drawing.Font ("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this._KeyWords.Location = new System.Drawing.Point (123, 100);
             this._KeyWords.Name = "_KeyWords";
             this._KeyWords.Size = new System.Drawing.Size (372, 26);
@@ -363,7 +363,7 @@ namespace QuadeRio {
             // label1
             // 
             this.label1.AutoSize = true;
-            this.label1.Font = new System.Drawing.Font ("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label1.Font = new System.Drawing.Font ("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.label1.Location = new System.Drawing.Point (10, 104);
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size (88, 16);
@@ -373,7 +373,7 @@ namespace QuadeRio {
             // label2
             // 
             this.label2.AutoSize = true;
-            this.label2.Font = new System.Drawing.Font ("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.label2.Font = new System.Drawing.Font ("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.label2.Location = new System.Drawing.Point (10, 66);
             this.label2.Name = "label2";
             this.label2.Size = new System.Drawing.Size (86, 16);
