@@ -108,6 +108,23 @@ namespace QuadeRio.Tests
         }
 
         [Test]
+        public void ExportResetsTheFormAndEndsARunningSearch()
+        {
+            Run(1, "BOB");
+            Control<Button>("_Save").PerformClick();
+            Assert.AreEqual(0, Control<ComboBox>("_Option").SelectedIndex);
+            Assert.AreEqual("", Control<TextBox>("_KeyWords").Text);
+            Assert.AreEqual(0, Control<ListView>("_ListView").Items.Count);
+            // Clicked before the UI thread has taken the new search's first call, it ends that search unreported.
+            Dialogs.Shown.Clear();
+            Control<Button>("_Search").PerformClick();
+            Control<Button>("_Save").PerformClick();
+            Assert.IsTrue(Dialogs.Until(() => !Control<Thread>("_thread").IsAlive));
+            CollectionAssert.IsEmpty(Dialogs.Shown);
+            Assert.AreEqual(0, Control<ListView>("_ListView").Items.Count);
+        }
+
+        [Test]
         public void ButtonsChangeColourUnderTheMouse()
         {
             Button start = Control<Button>("_Save");

@@ -292,8 +292,9 @@ namespace QuadeRio {
             this._Save.UseVisualStyleBackColor = false;
             this._Save.MouseEnter += new System.EventHandler (this._Save_MouseEnter);
             this._Save.MouseLeave += new System.EventHandler (this._Save_MouseLeave);
-            // Clicking the button captioned Export runs _Search_Click, which starts a search.
-            this._Save.Click += new System.EventHandler (this._Search_Click);
+            // Clicking the button captioned Export runs _Save_Click, which resets the form and
+            // aborts any running search.
+            this._Save.Click += new System.EventHandler (this._Save_Click);
             // 
             // _Show
             // 
@@ -675,8 +676,8 @@ namespace QuadeRio {
         /// <summary>
         /// Aborts any running search, clears the rows and creates a new worker. Export is disabled
         /// while starting and enabled again right after Start returns, not when the search ends, so
-        /// clicking it mid-search aborts and restarts. Show File is enabled, which lets
-        /// _ShowFile_Click stop the search and report the rows found so far. When _option is -1 the
+        /// clicking it mid-search resets the form and aborts the search. Show File is enabled, which
+        /// lets _ShowFile_Click stop the search and report the rows found so far. When _option is -1 the
         /// thread is created but never started, and Export stays disabled.
         /// </summary>
         private void _Search_Click (object sender , EventArgs e)
