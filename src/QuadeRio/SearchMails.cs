@@ -677,8 +677,8 @@ namespace QuadeRio {
         /// Aborts any running search, clears the rows and creates a new worker. Export is disabled
         /// while starting and enabled again right after Start returns, not when the search ends, so
         /// clicking it mid-search resets the form and aborts the search. Show File is enabled, which
-        /// lets _ShowFile_Click stop the search and report the rows found so far. When _option is -1 the
-        /// thread is created but never started, and Export stays disabled.
+        /// lets _ShowFile_Click stop the search and report the rows found so far. When _option is -1
+        /// the thread is created but never started, and Export stays disabled.
         /// </summary>
         private void _Search_Click (object sender , EventArgs e)
         {
